@@ -109,7 +109,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Interactable
 				// guests lie down; 0 never does and 100 or more always does.
 				int percentage = new Random().Next(100);
 
-				int chance = MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.States.ChanceRestingOnChairWhenWalkingBy;
+				int chance = (int)MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.States.ChanceRestingOnChairWhenWalkingBy;
 					
 				if (percentage < chance)
 				{

@@ -1,5 +1,4 @@
 using PoolPartyPanic.Assets.Scripts.Manager.Event;
-using PoolPartyPanic.Assets.Scripts.Utils.Event;
 
 using UnityEngine;
 

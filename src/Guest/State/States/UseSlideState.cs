@@ -2,7 +2,6 @@ using System.Collections;
 using PoolPartyPanic.Assets.Scripts.Level.Interactable;
 using PoolPartyPanic.Assets.Scripts.Manager;
 using PoolPartyPanic.Assets.Scripts.Manager.Event;
-using PoolPartyPanic.Assets.Scripts.Player.Controller;
 using PoolPartyPanic.Assets.Scripts.Utils;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using PoolPartyPanic.Assets.Scripts.Guest;
 using PoolPartyPanic.Assets.Scripts.Level.Interactable;
 using PoolPartyPanic.Assets.Scripts.Manager;
 using PoolPartyPanic.Assets.Scripts.Manager.Event;
-using PoolPartyPanic.Assets.Scripts.Player.PlayerInteractions;
 using PoolPartyPanic.Assets.Scripts.Utils;
 using UnityEngine;
 

@@ -6,7 +6,6 @@ using PoolPartyPanic.Assets.Scripts.Level.Interactable;
 using PoolPartyPanic.Assets.Scripts.Manager;
 using PoolPartyPanic.Assets.Scripts.Utils;
 using UnityEngine;
-using UnityEngine.Rendering;
 using Sunbed = PoolPartyPanic.Assets.Scripts.Level.Interactable.Sunbed;
 
 namespace PoolPartyPanic.Assets.Scripts.Guest.State.States.Tutorial

@@ -1,0 +1,6 @@
+namespace PoolPartyPanic.Assets.Scripts.Guest.State
+{
+    public interface IGuestStateController
+    {
+    }
+}

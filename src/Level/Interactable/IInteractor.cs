@@ -1,0 +1,6 @@
+namespace PoolPartyPanic.Assets.Scripts.Level.Interactable
+{
+    public interface IInteractor
+    {
+    }
+}

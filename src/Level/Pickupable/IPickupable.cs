@@ -1,0 +1,6 @@
+namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
+{
+    public interface IPickupable
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace PoolPartyPanic.Assets.Scripts.Player.Controls
+{
+    public interface IControlStrategy
+    {
+        void CheckForInput(Player player);
+
+        KeyBindings GetKeys();
+    }
+}

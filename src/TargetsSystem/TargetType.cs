@@ -1,0 +1,23 @@
+namespace PoolPartyPanic.Assets.Scripts.TargetsSystem
+{
+    public enum TargetType
+    {
+        NONE,
+        GUESTS_MAX_BURNING,
+        GUESTS_BURNED,
+        GUESTS_BURNED_TO_DEATH,
+        GUEST_MAX_SATISFACTION,
+        GUEST_MAX_IN_POOL,
+        TOWEL_TIMES_USED,
+        TOWEL_GUESTS_HIT_TOTAL,
+        TOWEL_GUESTS_HIT_IN_A_SINGLE_WHIP,
+        TOWEL_ACCURACY,
+        WHISTLE_TIMES_USED,
+        WHISTLE_GUESTS_FOLLOWED_IN_SINGLE_WHISTLE,
+        WHISTLE_GUESTS_FOLLOWED_TOTAL,
+        POOL_MAX_TEMPERATURE,
+        POOL_TEMPERATURE_AT_END_OF_LEVEL,
+        SLIDE_TIMES_USED,
+        PARASOL_TIMES_OPENED
+    }
+}
