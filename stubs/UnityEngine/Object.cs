@@ -68,7 +68,7 @@ namespace UnityEngine
                 }
             }
             place?.Invoke(t);
-            Engine.Activate(root);
+            if (root.InScene) Engine.Activate(root);
             return original is GameObject ? root : (Object)map[original];
         }
 
@@ -86,6 +86,7 @@ namespace UnityEngine
                 if (c is Transform) continue;
                 var copy = (Component)Activator.CreateInstance(c.GetType(), true);
                 copy._gameObject = go;
+                if (c is Behaviour b) ((Behaviour)copy).enabled = b.enabled;
                 go._components.Add(copy);
                 map[c] = copy;
             }
