@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using com.cyvitro.lifeguard.Assets.Scripts.Manager.Event;
+using PoolPartyPanic.Assets.Scripts.Guest.State;
+using PoolPartyPanic.Assets.Scripts.Level.Config;
+using PoolPartyPanic.Assets.Scripts.Level.Interactable;
+using PoolPartyPanic.Assets.Scripts.Manager;
+using PoolPartyPanic.Assets.Scripts.Manager.Event;
+using PoolPartyPanic.Assets.Scripts.Player.PlayerActionTools;
+using PoolPartyPanic.Assets.Scripts.Player.PlayerAlarmTools;
+using PoolPartyPanic.Assets.Scripts.TargetsSystem;
+using PoolPartyPanic.Assets.Scripts.TargetsSystem.Targets;
+using PoolPartyPanic.Assets.Scripts.UI;
+using PoolPartyPanic.Assets.Scripts.Utils;
+using UnityEngine;
+using Xunit;
+
+namespace Scripts.Tests
+{
+    public class ScoreTests : World
+    {
+        private static GuestEventManager Guests => MonoSingleton<GuestEventManager>.Instance;
+        private static PlayerEventManager Players => MonoSingleton<PlayerEventManager>.Instance;
+
+        /// <summary>A level with the HUD and the given goals, after its first frame (the goals are built).</summary>
+        private static SceneConfig Day(int seconds, Action<ScoreConfig> goals, int level = 1)
+        {
+            new GameObject("HUD").AddComponent<HudScreen>();
+            var config = Level.Scene(c =>
+            {
+                c.LevelNumber = level;
+                c.DayConfig.GameplayDurationInSeconds = seconds;
+                goals(c.ScoreConfig);
+            });
+            Engine.Step(0.02f);
+            return config;
+        }
+
+        private static BaseTarget Goal(BaseTarget goal, TargetCompletionType type, float amount, string text = "{current}/{amount}")
+        {
+            goal.TargetCompletionType = type;
+            goal.Amount = amount;
+            goal.TargetCompletedText = "done " + text;
+            goal.TargetFailedText = "failed " + text;
+            return goal;
+        }
+
+        private static BaseTarget Goal(Target target, TargetType type, TargetCompletionType completion, float amount)
+        {
+            target.TargetType = type;
+            return Goal(target.TargetDetails, completion, amount);
+        }
+
+        private static void Whip(int guestsHit)
+        {
+            Players.FirePlayerUsesActionToolEvent(null, new GameObject("Towel").AddComponent<Towel>());
+            for (int i = 0; i < guestsHit; i++) Guests.FireGuestGetSlappedEvent(null, null);
+        }
+
+        [Fact]
+        public void TheHudStartsAtHalfAndAddsEverySatisfactionWithinZeroAndOne()
+        {
+            var hud = new GameObject("HUD").AddComponent<HudScreen>();
+            Assert.Same(hud, MonoSingleton<HudManager>.Instance.Hud);
+            Assert.Equal(0.5f, hud.GuestSatisfaction);
+            Guests.FireGuestGetsSatisfiedEvent(null, 0.2f);
+            Guests.FireGuestGetsSatisfiedEvent(null, -0.05f);
+            Assert.Equal(0.65f, hud.GuestSatisfaction, 4);
+            for (int i = 0; i < 3; i++) Guests.FireGuestGetsSatisfiedEvent(null, 0.2f);
+            Assert.Equal(1f, hud.GuestSatisfaction);
+            for (int i = 0; i < 6; i++) Guests.FireGuestGetsSatisfiedEvent(null, -0.2f);
+            Assert.Equal(0f, hud.GuestSatisfaction);
+        }
+
+        [Theory]
+        [InlineData(TargetType.TOWEL_TIMES_USED, 4)]
+        [InlineData(TargetType.TOWEL_GUESTS_HIT_TOTAL, 3)]
+        [InlineData(TargetType.TOWEL_GUESTS_HIT_IN_A_SINGLE_WHIP, 2)]
+        [InlineData(TargetType.TOWEL_ACCURACY, 50)]
+        [InlineData(TargetType.WHISTLE_TIMES_USED, 2)]
+        [InlineData(TargetType.WHISTLE_GUESTS_FOLLOWED_IN_SINGLE_WHISTLE, 3)]
+        [InlineData(TargetType.WHISTLE_GUESTS_FOLLOWED_TOTAL, 4)]
+        [InlineData(TargetType.POOL_MAX_TEMPERATURE, 35)]
+        [InlineData(TargetType.POOL_TEMPERATURE_AT_END_OF_LEVEL, 32)]
+        [InlineData(TargetType.SLIDE_TIMES_USED, 2)]
+        [InlineData(TargetType.PARASOL_TIMES_OPENED, 1)]
+        public void EachTargetCountsItsEventsAndIsJudgedEveryFrame(TargetType type, float expected)
+        {
+            var completed = new List<BaseTarget>();
+            MonoSingleton<TargetEventManager>.Instance.TargetCompletedEvent += completed.Add;
+            var config = Day(100, s => Goal(s.Target1, type, TargetCompletionType.HAVE_MINIMUM_INCLUDING_AMOUNT, expected));
+            var target = config.ScoreConfig.Target1.TargetDetails;
+            Assert.False(target.Completed);
+
+            Whip(2); Whip(0); Whip(1); Whip(0);
+            var whistle = new GameObject("Whistle").AddComponent<Whistle>();
+            foreach (var lured in new[] { 3, 1 })
+            {
+                Players.FirePlayerUsesAlarmToolEvent(null, whistle);
+                for (int i = 0; i < lured; i++) Guests.FireGuestGetsLuredEvent(null, null);
+            }
+            foreach (var t in new[] { 30f, 35f, 32f }) MonoSingleton<InteractableEventManager>.Instance.FirePoolTemperatureChangedEvent(t);
+            foreach (var s in new[] { GuestStates.UsingSlide, GuestStates.Walking, GuestStates.UsingSlide }) Guests.FireGuestSwitchStateEvent(null, s);
+            Players.FirePlayerUsesInteractableEvent(null, new GameObject("Parasol").AddComponent<Parasol>());
+            Players.FirePlayerUsesInteractableEvent(null, new GameObject("Slide").AddComponent<Slide>());
+            Engine.Step(0.02f);
+
+            Assert.Equal(expected, target.CurrentValue);
+            Assert.True(target.Completed);
+            Assert.Contains(target, completed);
+        }
+
+        [Fact]
+        public void CountingTargetsFailForGoodAtTheirLimitOrWaitForTheDaysEnd()
+        {
+            var failed = new List<BaseTarget>();
+            MonoSingleton<TargetEventManager>.Instance.TargetFailedEvent += failed.Add;
+            var config = Day(100, s =>
+            {
+                Goal(s.Target1, TargetType.TOWEL_TIMES_USED, TargetCompletionType.HAVE_LESS_THAN, 2);
+                Goal(s.Target2, TargetType.PARASOL_TIMES_OPENED, TargetCompletionType.HAVE_MAXIMUM_INCLUDING_AMOUNT, 1).CheckLessThanAtEndOfDay = true;
+                Goal(s.Target3, TargetType.TOWEL_GUESTS_HIT_IN_A_SINGLE_WHIP, TargetCompletionType.HAVE_EXACTLY, 2);
+            });
+            var (towel, parasol, whip) = (config.ScoreConfig.Target1.TargetDetails, config.ScoreConfig.Target2.TargetDetails,
+                config.ScoreConfig.Target3.TargetDetails);
+            Assert.True(towel.Completed);
+            Assert.False(parasol.Completed);
+
+            Whip(2); Whip(3);
+            Engine.Step(0.02f);
+            Assert.False(towel.Completed);
+            Assert.True(towel.CantBeCompletedAnymore);
+            Assert.False(whip.Completed);
+            Assert.True(whip.CantBeCompletedAnymore);
+            Assert.Contains(towel, failed);
+            Assert.False(parasol.Completed);
+
+            MonoSingleton<TargetCollector>.Instance.CheckEndOfDayTargets();
+            Assert.True(parasol.Completed);
+        }
+
+        [Fact]
+        public void SatisfactionAndAccuracyCompleteOnlyWhileTheyHoldAndCanFailAgain()
+        {
+            var completed = new List<BaseTarget>();
+            var failed = new List<BaseTarget>();
+            MonoSingleton<TargetEventManager>.Instance.TargetCompletedEvent += completed.Add;
+            MonoSingleton<TargetEventManager>.Instance.TargetFailedEvent += failed.Add;
+            var config = Day(100, s =>
+            {
+                Goal(s.SatisfactionTarget, TargetCompletionType.HAVE_MORE_THAN, 60);
+                Goal(s.Target1, TargetType.TOWEL_ACCURACY, TargetCompletionType.HAVE_MINIMUM_INCLUDING_AMOUNT, 50);
+            });
+            var (satisfaction, accuracy) = (config.ScoreConfig.SatisfactionTarget, config.ScoreConfig.Target1.TargetDetails);
+            Assert.False(satisfaction.Completed);
+            Assert.Contains(satisfaction, failed);
+
+            Guests.FireGuestGetsSatisfiedEvent(null, 0.2f);
+            Whip(1);
+            Engine.Step(0.02f);
+            Assert.Equal(70f, satisfaction.CurrentValue, 3);
+            Assert.True(satisfaction.Completed && accuracy.Completed);
+            Assert.Contains(satisfaction, completed);
+
+            Guests.FireGuestGetsSatisfiedEvent(null, -0.15f);
+            Whip(0); Whip(0);
+            Engine.Step(0.02f);
+            Assert.False(satisfaction.Completed || accuracy.Completed);
+            Assert.Contains(accuracy, failed);
+
+            Guests.FireGuestGetsSatisfiedEvent(null, 0.1f);
+            Whip(1);
+            Engine.Step(0.02f);
+            Assert.True(satisfaction.Completed && accuracy.Completed);
+        }
+    }
+}
