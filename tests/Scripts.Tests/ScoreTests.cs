@@ -11,9 +11,12 @@ using PoolPartyPanic.Assets.Scripts.Player.PlayerAlarmTools;
 using PoolPartyPanic.Assets.Scripts.TargetsSystem;
 using PoolPartyPanic.Assets.Scripts.TargetsSystem.Targets;
 using PoolPartyPanic.Assets.Scripts.UI;
+using PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts;
 using PoolPartyPanic.Assets.Scripts.Utils;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
+using Stat = PoolPartyPanic.Assets.Scripts.Manager.LevelProgressManager.LevelStatistic;
 
 namespace Scripts.Tests
 {
@@ -172,6 +175,77 @@ namespace Scripts.Tests
             Whip(1);
             Engine.Step(0.02f);
             Assert.True(satisfaction.Completed && accuracy.Completed);
+        }
+
+        [Fact]
+        public void AtTheDaysEndTheScoreScreenJudgesShowsAndSavesTheResults()
+        {
+            var config = Day(1, s =>
+            {
+                Goal(s.SatisfactionTarget, TargetCompletionType.HAVE_MINIMUM_INCLUDING_AMOUNT, 40);
+                Goal(s.Target1, TargetType.TOWEL_TIMES_USED, TargetCompletionType.HAVE_MINIMUM_INCLUDING_AMOUNT, 1);
+                Goal(s.Target2, TargetType.GUESTS_BURNED, TargetCompletionType.HAVE_LESS_THAN, 1).CheckLessThanAtEndOfDay = true;
+                Goal(s.Target3, TargetType.SLIDE_TIMES_USED, TargetCompletionType.HAVE_MORE_THAN, 0);
+            }, level: 3);
+            var panel = Level.ScoreScreen();
+            Whip(0);
+            Run(0.5f);
+            Assert.False(panel.gameObject.activeSelf);
+            Assert.False(config.ScoreConfig.Target2.TargetDetails.Completed);
+
+            Run(0.6f);
+            Assert.True(panel.gameObject.activeSelf);
+            Assert.True(config.ScoreConfig.Target2.TargetDetails.Completed);
+            Run(6f);
+
+            Assert.Same(panel.StarAlreadyCompleted, panel.Target1Star.sprite);
+            Assert.Same(panel.StarAlreadyCompleted, panel.Target2Star.sprite);
+            Assert.Same(panel.StarTargetNotYetCompleted, panel.Target3Star.sprite);
+            Assert.Equal("done 1/1", panel.Target1Text.text);
+            Assert.Equal("failed 0/0", panel.Target3Text.text);
+            Assert.Equal("50%", panel.SatisfactionValue.text);
+            Assert.Equal("done 50/40", panel.SatisfactionTargetText.text);
+            Assert.InRange(panel.SatisfactionSlider.value, 0.5f, 0.6f);
+            Assert.Equal(panel.SliderGraphic.HappyColor, panel.SatisfactionSlider.fillRect.GetComponent<Image>().color);
+            var saved = MonoSingleton<LevelProgressManager>.Instance.GetLevelStatistics(3);
+            Assert.Equal((true, true, false, 50f), (saved.FirstTarget, saved.SecondTarget, saved.ThirdTarget, saved.Satisfaction));
+
+            var button = panel.GetComponentInChildren<Button>();
+            Assert.True(button.interactable);
+            button.Click();
+            Assert.Equal("LevelSelect", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void ProgressKeepsCompletedTargetsAndTheScoreScreenShowsThemAsAlreadyCompleted()
+        {
+            var progress = MonoSingleton<LevelProgressManager>.Instance;
+            var empty = progress.GetLevelStatistics(2);
+            Assert.Equal((false, false, false, 0f), (empty.FirstTarget, empty.SecondTarget, empty.ThirdTarget, empty.Satisfaction));
+            progress.SaveLevelStatistics(2, new Stat { FirstTarget = true, Satisfaction = 70 });
+            progress.SaveLevelStatistics(2, new Stat { ThirdTarget = true, Satisfaction = 40 });
+            var kept = progress.GetLevelStatistics(2);
+            Assert.Equal((true, false, true, 40f), (kept.FirstTarget, kept.SecondTarget, kept.ThirdTarget, kept.Satisfaction));
+
+            // Satisfaction falls to nothing: this run's completed goal is voided, earlier ones stay.
+            Day(1, s =>
+            {
+                Goal(s.SatisfactionTarget, TargetCompletionType.HAVE_MORE_THAN, 60);
+                Goal(s.Target1, TargetType.TOWEL_TIMES_USED, TargetCompletionType.HAVE_MORE_THAN, 5);
+                Goal(s.Target2, TargetType.WHISTLE_TIMES_USED, TargetCompletionType.HAVE_LESS_THAN, 1);
+                Goal(s.Target3, TargetType.SLIDE_TIMES_USED, TargetCompletionType.HAVE_MORE_THAN, 5);
+            }, level: 2);
+            var panel = Level.ScoreScreen();
+            Guests.FireGuestGetsSatisfiedEvent(null, -0.5f);
+            Run(8f);
+
+            Assert.Same(panel.StarAlreadyCompleted, panel.Target1Star.sprite);
+            Assert.Same(panel.StarTargetNotYetCompleted, panel.Target2Star.sprite);
+            Assert.Same(panel.StarAlreadyCompleted, panel.Target3Star.sprite);
+            Assert.Equal("failed 0/60", panel.SatisfactionTargetText.text);
+            Assert.True(panel.GetComponentInChildren<Button>().interactable);
+            kept = progress.GetLevelStatistics(2);
+            Assert.Equal((true, false, true, 0f), (kept.FirstTarget, kept.SecondTarget, kept.ThirdTarget, kept.Satisfaction));
         }
     }
 }

@@ -200,9 +200,9 @@ namespace PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts {
 
             //Update satisfaction
             yield return new WaitForSeconds(0.5f);
-            // Runs until the slider passes CurrentValue mapped from 0–100 to 0–1. For example, a
+            // Runs until the slider reaches CurrentValue mapped from 0–100 to 0–1. For example, a
             // satisfaction of 65 stops once the slider is just past 0.65.
-            while (SatisfactionSlider.value <= Calculator.Map(_satisfactionTargetDetails.CurrentValue, 0, 100, 0, 1)) {
+            while (SatisfactionSlider.value < Calculator.Map(_satisfactionTargetDetails.CurrentValue, 0, 100, 0, 1)) {
                 UpdateSlider();
                 yield return new WaitForEndOfFrame();
             }
