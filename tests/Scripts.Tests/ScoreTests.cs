@@ -39,12 +39,12 @@ namespace Scripts.Tests
             return config;
         }
 
-        private static BaseTarget Goal(BaseTarget goal, TargetCompletionType type, float amount, string text = "{current}/{amount}")
+        private static BaseTarget Goal(BaseTarget goal, TargetCompletionType type, float amount)
         {
             goal.TargetCompletionType = type;
             goal.Amount = amount;
-            goal.TargetCompletedText = "done " + text;
-            goal.TargetFailedText = "failed " + text;
+            goal.TargetCompletedText = "done {current}/{amount}";
+            goal.TargetFailedText = "failed {current}/{amount}";
             return goal;
         }
 
