@@ -1,8 +1,14 @@
+using System;
 using System.Collections.Generic;
 using PoolPartyPanic.Assets.Scripts.Guest;
+using PoolPartyPanic.Assets.Scripts.Guest.State;
 using PoolPartyPanic.Assets.Scripts.Level;
 using PoolPartyPanic.Assets.Scripts.Level.Config;
+using PoolPartyPanic.Assets.Scripts.Level.Interactable;
+using PoolPartyPanic.Assets.Scripts.level.samplePositions;
 using PoolPartyPanic.Assets.Scripts.Manager;
+using PoolPartyPanic.Assets.Scripts.Manager.Event;
+using PoolPartyPanic.Assets.Scripts.Utils;
 using UnityEngine;
 
 /// <summary>
@@ -20,11 +26,11 @@ public static partial class Level
     {
         var root = GameObject.CreatePrefab("NakedGuest");
         root.tag = "Guest";
-        var mesh = Child("lifeguard_Mesh", root.transform, Vector3.zero);
-        Child("Head", mesh.transform, new Vector3(0, 1.7f, 0));
-        mesh.AddComponent<MeshRenderer>().sharedMaterials = new[] { Blank("Skin"), Blank("Sunscreen"), Blank("Suit") };
+        var mesh = Placed("lifeguard_Mesh", root.transform, Vector3.zero);
+        Placed("Head", mesh.transform, new Vector3(0, 1.7f, 0));
+        mesh.AddComponent<MeshRenderer>().sharedMaterials = new[] { PlaceholderMaterial("Skin"), PlaceholderMaterial("Sunscreen"), PlaceholderMaterial("Suit") };
         var rays = new List<Transform>();
-        foreach (var y in new[] { 0.5f, 1.1f, 1.7f }) rays.Add(Child("RaycastPoint", root.transform, new Vector3(0, y, 0)).transform);
+        foreach (var y in new[] { 0.5f, 1.1f, 1.7f }) rays.Add(Placed("RaycastPoint", root.transform, new Vector3(0, y, 0)).transform);
 
         var animator = root.AddComponent<Animator>();
         animator.AddEvent("GaatLiggen", "LayedDown");
@@ -42,10 +48,10 @@ public static partial class Level
         var guest = root.AddComponent<Guest>();
         guest.MeshOffsetTransform = mesh.transform;
         guest.RaycastHitTransforms = rays;
-        guest.FireParticleSystem = Particles("Fire", root.transform);
-        guest.StunParticleSystem = Particles("Stun", root.transform);
-        guest.SmokeLightParticleSystem = Particles("SmokeLight", root.transform);
-        guest.SmokeHeavyParticleSystem = Particles("SmokeHeavy", root.transform);
+        guest.FireParticleSystem = GuestParticles("Fire", root.transform);
+        guest.StunParticleSystem = GuestParticles("Stun", root.transform);
+        guest.SmokeLightParticleSystem = GuestParticles("SmokeLight", root.transform);
+        guest.SmokeHeavyParticleSystem = GuestParticles("SmokeHeavy", root.transform);
         mesh.AddComponent<GuestMaterialUpdater>().Guest = guest;
         return root;
     }
@@ -55,10 +61,10 @@ public static partial class Level
     {
         var factory = ScriptableObject.CreateInstance<GuestFactory>();
         factory.NakedGuest = GuestPrefab();
-        foreach (var name in new[] { "Short", "Long" }) factory.Haircuts.Add(Look("Hair" + name));
-        factory.Hats.Add(Look("Cap"));
-        factory.Facialhair.Add(Look("Beard"));
-        factory.Faces.Add(Look("Face"));
+        foreach (var name in new[] { "Short", "Long" }) factory.Haircuts.Add(LookPrefab("Hair" + name));
+        factory.Hats.Add(LookPrefab("Cap"));
+        factory.Facialhair.Add(LookPrefab("Beard"));
+        factory.Faces.Add(LookPrefab("Face"));
         factory.HairColors.AddRange(new[] { Color.black, new Color(0.9f, 0.8f, 0.3f) });
         factory.SuitColors.AddRange(new[] { Color.red, Color.blue, Color.green });
         factory.HatColors.Add(Color.white);
@@ -83,11 +89,11 @@ public static partial class Level
         manager.GuestFactory = Factory();
         holder.SetActive(true);
         config.gameObject.AddComponent<Entrance>();
-        foreach (var x in new[] { -15f, 15f }) Child("Spawnpoint", null, new Vector3(x, 0, -20)).AddComponent<Spawnpoint>();
+        foreach (var x in new[] { -15f, 15f }) Placed("Spawnpoint", null, new Vector3(x, 0, -20)).AddComponent<Spawnpoint>();
         return manager;
     }
 
-    private static GameObject Child(string name, Transform parent, Vector3 localPosition)
+    private static GameObject Placed(string name, Transform parent, Vector3 localPosition)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent, false);
@@ -95,24 +101,108 @@ public static partial class Level
         return go;
     }
 
-    private static Material Blank(string name) => new Material(Shader.Find("Standard")) { name = name };
+    private static Material PlaceholderMaterial(string name) => new Material(Shader.Find("Standard")) { name = name };
 
-    private static GameObject Look(string name)
+    private static GameObject LookPrefab(string name)
     {
         var look = GameObject.CreatePrefab(name);
-        look.AddComponent<MeshRenderer>().sharedMaterials = new[] { Blank(name) };
+        look.AddComponent<MeshRenderer>().sharedMaterials = new[] { PlaceholderMaterial(name) };
         return look;
     }
 
-    private static ParticleSystem Particles(string name, Transform parent)
+    private static ParticleSystem GuestParticles(string name, Transform parent)
     {
-        var particles = Child(name, parent, new Vector3(0, 1, 0)).AddComponent<ParticleSystem>();
+        var particles = Placed(name, parent, new Vector3(0, 1, 0)).AddComponent<ParticleSystem>();
         particles.playOnAwake = false;
         return particles;
+    }
+
+    /// <summary>A sunbed as the scene holds it: tag Chair, a trigger, two materials, the lie-down point.</summary>
+    public static Sunbed SunbedAt(Vector3 position, float yaw)
+    {
+        var bed = new GameObject("Sunbed") { tag = "Chair" };
+        bed.SetActive(false);
+        bed.transform.position = position;
+        bed.transform.rotation = Quaternion.Euler(0, yaw, 0);
+        Placed("GuestStartAnim", bed.transform, new Vector3(0, 0.3f, 0));
+        bed.AddComponent<MeshRenderer>().sharedMaterials = new[] { PlaceholderMaterial("Frame"), PlaceholderMaterial("Cushion") };
+        var trigger = bed.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.center = new Vector3(0, 0.2f, 0);
+        trigger.size = new Vector3(1, 0.4f, 2);
+        var sunbed = bed.AddComponent<Sunbed>();
+        sunbed.GuestStartAnimTransform = bed.transform.GetChild(0);
+        bed.SetActive(true);
+        return sunbed;
+    }
+
+    /// <summary>A slide: its top 3 units up, its end 6 units ahead, a trigger for the player.</summary>
+    public static Slide SlideAt(Vector3 position)
+    {
+        var go = new GameObject("Slide");
+        go.SetActive(false);
+        go.transform.position = position;
+        var slide = go.AddComponent<Slide>();
+        slide.Top = Placed("Top", go.transform, new Vector3(0, 3, 0)).transform;
+        slide.End = Placed("End", go.transform, new Vector3(0, 0, 6)).transform;
+        var trigger = go.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.size = new Vector3(2, 2, 2);
+        go.SetActive(true);
+        return slide;
+    }
+
+    /// <summary>The park's sample positions guests roam to, each with its range.</summary>
+    public static SampleCenter SamplePositions(params Vector3[] points)
+    {
+        var center = new GameObject("SampleCenter").AddComponent<SampleCenter>();
+        foreach (var point in points)
+        {
+            var sample = Placed("SamplePosition", center.transform, point).AddComponent<SamplePosition>();
+            sample.MinimumRange = 1;
+            sample.MaximumRange = 5;
+        }
+        return center;
     }
 
     static partial void ConfigureGuests(SceneConfig config)
     {
         Guests(config);
+        config.SpawnerConfig.SpawningDelay = 1.5f;
+        var states = config.GuestConfig.States;
+        states.ChanceIdle = 15;
+        states.ChanceUseSlide = 15;
+        states.MinTimeIdle = states.MaxTimeIdle = 2;
+        states.MaxTimeWander = 4;
+        states.MinTimeSwim = states.MaxTimeSwim = 4;
+        states.MinTimeChair = 2;
+        states.MaxTimeChair = 4;
+        states.SecondsAtGate = 1;
+    }
+
+    static partial void AddGuests(SceneConfig config)
+    {
+        foreach (var x in new[] { -8f, -6f, -4f }) SunbedAt(new Vector3(x, 0, 18), 0);
+        SlideAt(new Vector3(10, 0, 16));
+        config.GuestConfig.MovementConfig.SamplePoint = SamplePositions(new Vector3(0, 0, 15), new Vector3(-6, 0, 24), new Vector3(8, 0, 26));
+        var events = MonoSingleton<GuestEventManager>.Instance;
+        events.GuestJoinedQueueEvent += (guest, gate) => Tell("{0} joins the queue, place {1}", guest.name, gate.GuestsInLine.Count);
+        events.GuestEntersParkEvent += (guest, gate) => Tell("{0} enters the park", guest.name);
+        // Each new activity once: walking towards a spot and a state that restarts itself are left out.
+        var last = new Dictionary<Guest, GuestStates>();
+        events.GuestSwitchedStateEvent += (guest, state) =>
+        {
+            if (!guest.IsInPark || state == GuestStates.WalkingTowards || last.TryGetValue(guest, out var was) && was == state) return;
+            last[guest] = state;
+            Tell("{0} now {1}", guest.name, state);
+        };
+        events.GuestLayedDownEvent += guest => Tell("{0} lies down on a sunbed", guest.name);
+        events.GuestStoodUpEvent += guest => Tell("{0} stands up", guest.name);
+        MonoSingleton<GameTimeEventManager>.Instance.DayEndedEvent += () => Tell("the day ends: guests stop");
+    }
+
+    private static void Tell(string format, params object[] args)
+    {
+        Console.WriteLine("[{0,5:F1}s] {1}", Time.time, string.Format(format, args));
     }
 }

@@ -58,6 +58,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
             // A new System.Random per guest; ones created close together may share a time seed and
             // produce the same look.
             _random = new Random();
+            _hairMaterial = null;
 
             // Assumes the mesh child exists and has a third material slot for the suit; without
             // either this throws.
@@ -150,8 +151,8 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
                 var facHair = (GameObject) Instantiate(Facialhair[_random.Next(Facialhair.Count)], _head, false);
                 facHair.transform.localPosition = facialHairOffset;
 
-                // _hairMaterial is never reset, so after one guest gets hair, later guests reuse
-                // that material for facial hair.
+                // A guest with hair gets facial hair of the same material; one without gets a
+                // random hair colour.
                 if (facHair != null && _hairMaterial == null && HairColors.Count > 0)
                 {
                     var facMat = facHair.GetComponent<Renderer>().materials[0];

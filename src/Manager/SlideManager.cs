@@ -4,13 +4,20 @@ using PoolPartyPanic.Assets.Scripts.Utils;
 
 namespace PoolPartyPanic.Assets.Scripts.Manager
 {
-    // TODO(issue 3): placeholder, collecting the scene's slides is written for real there.
+    /// <summary>
+    /// The level's slides, gathered when the level starts.
+    /// </summary>
     public class SlideManager : MonoSingleton<SlideManager>
     {
         public List<Slide> Slides { get; set; } = new List<Slide>();
 
+        private SlideManager()
+        {
+        }
+
         public void StartManager()
         {
+            Slides = new List<Slide>(FindObjectsOfType<Slide>());
         }
     }
 }

@@ -1,3 +1,4 @@
+using PoolPartyPanic.Assets.Scripts.Manager;
 using UnityEngine;
 
 namespace PoolPartyPanic.Assets.Scripts.Utils
@@ -39,11 +40,27 @@ namespace PoolPartyPanic.Assets.Scripts.Utils
             return toMin + (value - fromMin) * (toMax - toMin) / (fromMax - fromMin);
         }
 
-        // TODO(issue 3): pick a random point within range of origin; for now origin's sample.
-        public static NavMeshHit GetRandomPosition(Guest.Guest guest, int range, Vector3 origin)
+        /// <summary>
+        /// A random point on the nav mesh area for the guest to go to: near a random sample
+        /// position of the level (within that position's range) when the level has them, else
+        /// between MinimumActionDistance and MaximumActionDistance from origin.
+        /// </summary>
+        public static NavMeshHit GetRandomPosition(Guest.Guest guest, int area, Vector3 origin)
         {
+            var movement = MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.MovementConfig;
+            var minimum = movement.MinimumActionDistance;
+            var maximum = movement.MaximumActionDistance;
+            if (movement.SamplePoint != null && movement.SamplePoint.positions != null && movement.SamplePoint.positions.Length > 0)
+            {
+                var sample = movement.SamplePoint.positions[Random.Range(0, movement.SamplePoint.positions.Length)];
+                origin = sample.transform.position;
+                minimum = sample.MinimumRange;
+                maximum = sample.MaximumRange;
+            }
+
+            var point = origin + Quaternion.Euler(0f, Random.Range(0f, 360f), 0f) * Vector3.forward * Random.Range(minimum, maximum);
             NavMeshHit hit;
-            NavMesh.SamplePosition(origin, out hit, 1f, NavMesh.AllAreas);
+            NavMesh.SamplePosition(point, out hit, maximum, 1 << area);
             return hit;
         }
     }
