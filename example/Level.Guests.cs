@@ -136,7 +136,7 @@ public static partial class Level
         return sunbed;
     }
 
-    /// <summary>A slide: its top 3 units up, its end 6 units ahead, a trigger for the player.</summary>
+    /// <summary>A slide: its top 3 units up, its end 6 units ahead.</summary>
     public static Slide SlideAt(Vector3 position)
     {
         var go = new GameObject("Slide");
@@ -145,9 +145,6 @@ public static partial class Level
         var slide = go.AddComponent<Slide>();
         slide.Top = Placed("Top", go.transform, new Vector3(0, 3, 0)).transform;
         slide.End = Placed("End", go.transform, new Vector3(0, 0, 6)).transform;
-        var trigger = go.AddComponent<BoxCollider>();
-        trigger.isTrigger = true;
-        trigger.size = new Vector3(2, 2, 2);
         go.SetActive(true);
         return slide;
     }
