@@ -2,7 +2,11 @@ using UnityEngine;
 
 namespace PoolPartyPanic.Assets.Scripts.Level.Interactable
 {
-    // TODO(issue 4): placeholder, the parasol is written for real there.
+    /// <summary>
+    /// A parasol over a sunbed. The player opens a closed one (Hiding while it opens); once
+    /// InteractionWaitTime has passed since that use it is Opened, and a guest standing up from
+    /// the sunbed may close it again.
+    /// </summary>
     public class Parasol : AbstractInteractable
     {
         public enum ParasolState
@@ -12,19 +16,30 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Interactable
             Opened
         }
 
-        public ParasolState CurrentState { get; set; }
+        public ParasolState CurrentState;
 
         public float LastTimeInteractedWith { get; set; }
 
-        public float InteractionWaitTime { get; set; }
+        public float InteractionWaitTime = 1f;
 
-        public Animator Animator { get; set; }
+        /// <summary>
+        /// Its "SwapMesh" trigger swaps the closed mesh and the opened one.
+        /// </summary>
+        public Animator Animator;
 
-        public AudioSource AudioSource { get; set; }
+        public AudioSource AudioSource;
 
-        public AudioClip OpeningSound { get; set; }
+        public AudioClip OpeningSound;
 
-        public AudioClip ClosingSound { get; set; }
+        public AudioClip ClosingSound;
+
+        private void Update()
+        {
+            if (CurrentState == ParasolState.Hiding && LastTimeInteractedWith + InteractionWaitTime < Time.time)
+            {
+                CurrentState = ParasolState.Opened;
+            }
+        }
 
         public override InteractableType GetInteractableType()
         {

@@ -160,6 +160,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Interactable
 							? Level.Interactable.Parasol.ParasolState.Opened
 							: Level.Interactable.Parasol.ParasolState.Closed;
 						Parasol.Animator.SetTrigger("SwapMesh");
+						MonoSingleton<GuestEventManager>.Instance.FireGuestClosesParasolEvent(Guest, Parasol);
 
 						if (Parasol.AudioSource != null && Parasol.ClosingSound != null)
 						{
