@@ -1,13 +1,19 @@
+using System;
 using PoolPartyPanic.Assets.Scripts.Level.Config;
+using PoolPartyPanic.Assets.Scripts.Level.Interactable;
+using PoolPartyPanic.Assets.Scripts.Manager.Event;
+using PoolPartyPanic.Assets.Scripts.Utils;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Pool = PoolPartyPanic.Assets.Scripts.Level.Interactable.Pool.Pool;
 
 /// <summary>
-/// Heat, water, shade and fire.
+/// Heat, water, shade and fire: the AshPrefab and the heat speeds of a short day, the pool, a roof
+/// that gives shade and a parasol on each sunbed.
 /// </summary>
 public static partial class Level
 {
-    /// <summary>The pool's water: a trigger on the Ground layer tagged Pool, its top at y = 0.3.</summary>
+    /// <summary>The pool's water: a trigger on the Ground layer tagged Pool, its surface at y 0.3.</summary>
     public static Pool PoolWater(Vector3 position, Vector3 size)
     {
         var water = new GameObject("Pool") { tag = "Pool", layer = LayerMask.NameToLayer("Ground") };
@@ -17,5 +23,81 @@ public static partial class Level
         trigger.center = new Vector3(0, 0.3f - size.y / 2, 0);
         trigger.size = size;
         return water.AddComponent<Pool>();
+    }
+
+    /// <summary>A flat roof (Default layer): the sun's rays to what is under it hit the roof first.</summary>
+    public static GameObject Roof(Vector3 position, Vector3 size)
+    {
+        var roof = new GameObject("Roof");
+        roof.transform.position = position;
+        roof.AddComponent<BoxCollider>().size = size;
+        return roof;
+    }
+
+    /// <summary>What is left of a burned guest.</summary>
+    public static GameObject AshPrefab()
+    {
+        var ash = GameObject.CreatePrefab("Ash");
+        ash.AddComponent<MeshRenderer>().sharedMaterials = new[] { Blank("Ash") };
+        return ash;
+    }
+
+    /// <summary>
+    /// A parasol beside the sunbed, set as its Parasol: a trigger on the Interactable layer for the
+    /// player, and a canopy over the sunbed (Default layer, so it shades) that its "SwapMesh"
+    /// animation shows when it opens and hides when it closes.
+    /// </summary>
+    public static Parasol ParasolOver(Sunbed sunbed)
+    {
+        var go = new GameObject("Parasol") { layer = LayerMask.NameToLayer("Interactable") };
+        go.transform.SetParent(sunbed.transform, false);
+        go.transform.localPosition = new Vector3(1.5f, 0, 0);
+        var trigger = go.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.center = new Vector3(0, 0.5f, 0);
+        trigger.size = new Vector3(2, 1, 2);
+        var canopy = Child("Canopy", go.transform, new Vector3(-1.5f, 2.6f, 0));
+        canopy.AddComponent<BoxCollider>().size = new Vector3(3.5f, 0.1f, 3.5f);
+        canopy.SetActive(false);
+        var animator = go.AddComponent<Animator>();
+        animator.AddEvent("SwapMesh", "SwapMesh");
+        go.AddComponent<MeshSwap>().Opened = canopy;
+        var parasol = go.AddComponent<Parasol>();
+        parasol.Animator = animator;
+        parasol.AudioSource = go.AddComponent<AudioSource>();
+        parasol.OpeningSound = new AudioClip { name = "ParasolOpens" };
+        parasol.ClosingSound = new AudioClip { name = "ParasolCloses" };
+        sunbed.Parasol = parasol;
+        return parasol;
+    }
+
+    /// <summary>Stand-in for the parasol's animation clip: "SwapMesh" swaps the closed and the opened mesh.</summary>
+    public class MeshSwap : MonoBehaviour
+    {
+        public GameObject Opened;
+
+        private void SwapMesh() => Opened.SetActive(!Opened.activeSelf);
+    }
+
+    static partial void ConfigureHeat(SceneConfig config)
+    {
+        var temperature = config.GuestConfig.TemperatureConfig;
+        temperature.AshPrefab = AshPrefab();
+        // A day of seconds: guests in the sun catch fire after some seconds, burn for a few more.
+        temperature.HeatIncreaseSpeed = 3f;
+        temperature.SecondsTillFireKills = 6f;
+    }
+
+    static partial void AddHeat(SceneConfig config)
+    {
+        var pool = PoolWater(new Vector3(0, 0, 30), new Vector3(14, 2, 10));
+        pool.HeatIncreaseSpeed = 2f;
+        Roof(new Vector3(-14, 4, 16), new Vector3(8, 0.2f, 8));
+        foreach (var sunbed in Object.FindObjectsOfType<Sunbed>()) ParasolOver(sunbed);
+
+        var guests = MonoSingleton<GuestEventManager>.Instance;
+        guests.GuestCaughtFire += g => Console.WriteLine("{0:F1}s {1} caught fire", Time.time, g.name);
+        guests.GuestBurnedToCrispEvent += g => Console.WriteLine("{0:F1}s {1} burned to ash", Time.time, g.name);
+        guests.GuestEnteredPoolEvent += (p, g) => Console.WriteLine("{0:F1}s {1} in the pool at {2:F0}", Time.time, g.name, p.Heatlevel);
     }
 }
