@@ -221,7 +221,7 @@ namespace Scripts.Tests
         [Fact]
         public void ThePlayerOpensAParasolThatTheGuestStandingUpFromItsSunbedClosesOnceOpened()
         {
-            var sunbed = new GameObject("Sunbed") { tag = "Chair" }.AddComponent<Sunbed>();
+            var sunbed = Level.SunbedAt(new Vector3(0, 0, 5), 0);
             var parasol = Level.ParasolOver(sunbed);
             var player = NewPlayer(new Vector3(0, 0, -10));
             sunbed.Guest = NewGuest(Vector3.zero);
