@@ -1,4 +1,3 @@
-using System;
 using PoolPartyPanic.Assets.Scripts.Level.Config;
 using PoolPartyPanic.Assets.Scripts.Level.Interactable;
 using PoolPartyPanic.Assets.Scripts.Manager.Event;
@@ -83,23 +82,27 @@ public static partial class Level
     {
         var temperature = config.GuestConfig.TemperatureConfig;
         temperature.AshPrefab = AshPrefab();
-        // A day of seconds: guests in the sun catch fire after some seconds, burn for a few more.
-        temperature.HeatIncreaseSpeed = 3f;
-        temperature.SecondsTillFireKills = 6f;
+        // A day of seconds: a guest in the sun catches fire after about 3 s and burns for 4 more.
+        temperature.HeatIncreaseSpeed = 6f;
+        temperature.SecondsTillFireKills = 4f;
     }
 
     static partial void AddHeat(SceneConfig config)
     {
         // At the slide's end and around a sample position the guests roam to.
         var pool = PoolWater(new Vector3(9, 0, 27), new Vector3(10, 2, 10));
-        pool.HeatIncreaseSpeed = 2f;
+        pool.HeatIncreaseSpeed = 1f;
         // A shelter by the first sample position.
         Roof(new Vector3(-2, 4, 12), new Vector3(6, 0.2f, 6));
         foreach (var sunbed in Object.FindObjectsOfType<Sunbed>()) ParasolOver(sunbed);
 
         var guests = MonoSingleton<GuestEventManager>.Instance;
-        guests.GuestCaughtFire += g => Console.WriteLine("{0:F1}s {1} caught fire", Time.time, g.name);
-        guests.GuestBurnedToCrispEvent += g => Console.WriteLine("{0:F1}s {1} burned to ash", Time.time, g.name);
-        guests.GuestEnteredPoolEvent += (p, g) => Console.WriteLine("{0:F1}s {1} in the pool at {2:F0}", Time.time, g.name, p.Heatlevel);
+        guests.GuestEnteredPoolEvent += (water, guest) => Tell("{0} gets into the pool at {1:F0} with heat {2:F0}", guest.name, water.Heatlevel, guest.HeatController.HeatLevel);
+        guests.GuestCaughtFire += guest => Tell("{0} catches fire", guest.name);
+        guests.GuestBurnedToCrispEvent += guest => Tell("{0} burns to ash", guest.name);
+        guests.GuestGetsSatisfiedEvent += (guest, satisfaction) =>
+        {
+            if (satisfaction == config.GuestConfig.Satisfaction.GuestCooled) Tell("{0} cools down", guest.name);
+        };
     }
 }

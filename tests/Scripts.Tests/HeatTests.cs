@@ -147,9 +147,10 @@ namespace Scripts.Tests
         public void WaterPutsAGuestOutCoolsItAndDrawsItTowardAHotPool()
         {
             var pool = Level.PoolWater(new Vector3(10, 0, 0), new Vector3(6, 2, 6));
-            Pool entered = null, left = null;
-            MonoSingleton<GuestEventManager>.Instance.GuestEnteredPoolEvent += (p, g) => entered = p;
-            MonoSingleton<GuestEventManager>.Instance.GuestsLeftPoolEvent += (p, g) => left = p;
+            var entered = new List<Pool>();
+            var left = new List<Pool>();
+            MonoSingleton<GuestEventManager>.Instance.GuestEnteredPoolEvent += (p, g) => entered.Add(p);
+            MonoSingleton<GuestEventManager>.Instance.GuestsLeftPoolEvent += (p, g) => left.Add(p);
             var guest = NewGuest(Vector3.zero);
             guest.HeatController.HeatLevel = 100;
             Engine.Step(0.02f);
@@ -157,7 +158,7 @@ namespace Scripts.Tests
 
             guest.transform.position = pool.transform.position;
             Run(0.06f);
-            Assert.Same(pool, entered);
+            Assert.Same(pool, Assert.Single(entered));
             Assert.True(guest.IsInWater);
             Assert.False(guest.IsOnFire);
             Assert.Same(pool, guest.HeatController.CurrentPool);
@@ -176,7 +177,7 @@ namespace Scripts.Tests
 
             guest.transform.position = Vector3.zero;
             Run(0.06f);
-            Assert.Same(pool, left);
+            Assert.Same(pool, Assert.Single(left));
             Assert.False(guest.IsInWater);
             Assert.Null(guest.HeatController.CurrentPool);
         }

@@ -44,6 +44,10 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Interactable.Pool
 
         protected override void OnTriggerEnter(Collider other)
         {
+            // Only bodies swim: a guest's own trigger (its fire range) is not its body.
+            if (other.isTrigger)
+                return;
+
             if (other.CompareTag("Guest"))
             {
                 var guest = other.GetComponent<Guest.Guest>();
@@ -67,6 +71,9 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Interactable.Pool
 
         protected override void OnTriggerExit(Collider other)
         {
+            if (other.isTrigger)
+                return;
+
             if (other.CompareTag("Guest"))
             {
                 var guest = other.GetComponent<Guest.Guest>();
