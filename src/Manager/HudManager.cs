@@ -4,7 +4,9 @@ using PoolPartyPanic.Assets.Scripts.Utils;
 
 namespace PoolPartyPanic.Assets.Scripts.Manager
 {
-    // TODO(issue 5): placeholder, the HUD is written for real there.
+    /// <summary>
+    /// Holds what the HUD shows: the pickup the player holds (null when none) and the HUD screen.
+    /// </summary>
     public class HudManager : MonoSingleton<HudManager>
     {
         public AbstractPickupable Pickupable { get; set; }

@@ -107,7 +107,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
         {
             // Move stores a step already scaled by deltaTime, and it is applied here once.
             if (_playerMovement != Vector3.zero)
-                transform.Translate(_playerMovement, Space.World);
+                transform.Translate(_playerMovement, Space.Self);
 
             // Extra gravity is added only when the player is neither grounded nor above the pool.
             if (!PlayerState.IsGrounded && !PlayerState.IsAbovePool)
