@@ -93,7 +93,7 @@ public static partial class Level
         var ground = new GameObject("Ground") { tag = "Grass", layer = LayerMask.NameToLayer("Ground") };
         var box = ground.AddComponent<BoxCollider>();
         box.center = new Vector3(0, -0.5f, 0);
-        box.size = new Vector3(80, 1, 80);
+        box.size = new Vector3(200, 1, 200);
 
         if (MainCamera == null)
             MainCamera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();

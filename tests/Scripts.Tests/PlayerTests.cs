@@ -1,10 +1,18 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using PoolPartyPanic.Assets.Scripts.Guest;
+using PoolPartyPanic.Assets.Scripts.Guest.State;
+using PoolPartyPanic.Assets.Scripts.Guest.State.States;
+using PoolPartyPanic.Assets.Scripts.Level;
 using PoolPartyPanic.Assets.Scripts.Manager;
+using PoolPartyPanic.Assets.Scripts.Manager.Event;
 using PoolPartyPanic.Assets.Scripts.Player;
 using PoolPartyPanic.Assets.Scripts.UI.Hud;
 using PoolPartyPanic.Assets.Scripts.Utils;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Scripts.Tests
 {
@@ -17,11 +25,45 @@ namespace Scripts.Tests
             Level.Scene(c =>
             {
                 c.DayConfig.GameplayDurationInSeconds = daySeconds;
+                c.SpawnerConfig.SpawningEnabled = false;
+                c.GuestConfig.States.MaxTimeIdle = 60;
+                c.PlayerConfig.AlarmToolWaitTime = 2f;
+                c.gameObject.AddComponent<Entrance>();
                 Level.SetUpPlayer(c.PlayerConfig);
             });
+            Level.Sun();
             Level.StartPlayer(Vector3.zero, countdown);
+            // The cursor starts on the player, in the middle of the screen.
+            Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
             Run(0.06f);
             return MonoSingleton<GameManager>.Instance.Player;
+        }
+
+        /// <summary>A guest standing idle in the park at the given point, as one is once it has entered.</summary>
+        private static Guest GuestAt(float x, float z)
+        {
+            var guest = ((GameObject)Object.Instantiate(Level.GuestPrefab(), new Vector3(x, 0, z), Quaternion.identity)).GetComponent<Guest>();
+            Engine.Step(0.02f);
+            guest.IsInPark = true;
+            guest.gameObject.layer = LayerMask.NameToLayer("Guest");
+            guest.StateController.OverrideCurrentState(new IdleState());
+            return guest;
+        }
+
+        /// <summary>Holds the key for one frame.</summary>
+        private static void Press(KeyCode key)
+        {
+            Input.SetKey(key, true);
+            Engine.Step(0.02f);
+            Input.SetKey(key, false);
+        }
+
+        /// <summary>Holds the left mouse button for one frame.</summary>
+        private static void Click()
+        {
+            Input.SetMouseButton(0, true);
+            Engine.Step(0.02f);
+            Input.SetMouseButton(0, false);
         }
 
         /// <summary>Puts the cursor where the main camera sees the given point of the world.</summary>
@@ -55,6 +97,113 @@ namespace Scripts.Tests
             var camera = Camera.main.transform;
             Assert.Equal(config.CameraYzOffset.x, camera.position.y - player.transform.position.y, 1);
             Assert.Equal(1f, Vector3.Dot(camera.forward, (player.transform.position - camera.position).normalized), 3);
+        }
+
+        [Fact]
+        public void ATowelSlapKnocksTheGuestsInFrontBackAlongThePlayersFacing()
+        {
+            var player = Play(1, countdown: 0f);
+            PointAt(player.transform.position + new Vector3(0, 0, 6));
+            Guest left = GuestAt(-0.5f, 1.5f), right = GuestAt(0.5f, 1.5f), aside = GuestAt(3f, 1.5f);
+            int uses = 0, slapped = 0;
+            List<Guest> multi = null;
+            MonoSingleton<PlayerEventManager>.Instance.PlayerUsesActionToolEvent += (p, tool) => uses++;
+            MonoSingleton<PlayerEventManager>.Instance.PlayerSlappedMultipleGuestsEvent += (p, guests) => multi = guests;
+            MonoSingleton<GuestEventManager>.Instance.GuestGetSlappedEvent += (g, p) => slapped++;
+            Run(1f);
+
+            Press(KeyCode.A);
+            Run(0.1f);
+            Assert.Equal(1, uses);
+            Assert.Equal(2, slapped);
+            Assert.Equal(new[] { left, right }, multi.OrderBy(g => g.transform.position.x));
+            Assert.Equal(GuestStates.KnockBack, right.StateController.CurrentState.GetState());
+            Assert.Equal(GuestStates.Idle, aside.StateController.CurrentState.GetState());
+            Assert.False(right.Agent.enabled);
+            Assert.True(right.StunParticleSystem.isPlaying);
+            Assert.True(right.Body.velocity.z > 1f);
+
+            Run(1.5f);
+            Assert.InRange(right.transform.position.z, 2.5f, 5f);
+            Assert.Equal(0.5f, right.transform.position.x, 1);
+            Assert.True(right.Agent.enabled);
+            Assert.False(right.StunParticleSystem.isPlaying);
+        }
+
+        [Fact]
+        public void AWhistleAfterItsWaitLuresTheBurningGuestsInItsRadiusToFollowThePlayerForAWhile()
+        {
+            var player = Play(1, countdown: 0f);
+            MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.States.SecondsToFollowPlayer = 2f;
+            PointAt(player.transform.position + new Vector3(0, 0, 6));
+            Guest near = GuestAt(8f, 0f), other = GuestAt(0f, -10f), calm = GuestAt(-8f, 0f), far = GuestAt(0f, 40f);
+            foreach (var guest in new[] { near, other, far }) guest.StateController.OverrideCurrentState(new OnfireState());
+            int uses = 0, lured = 0;
+            List<Guest> multi = null;
+            MonoSingleton<PlayerEventManager>.Instance.PlayerUsesAlarmToolEvent += (p, tool) => uses++;
+            MonoSingleton<PlayerEventManager>.Instance.PlayerLuredMultipleGuestsEvent += (p, guests) => multi = guests;
+            MonoSingleton<GuestEventManager>.Instance.GuestGetsLuredEvent += (g, p) => lured++;
+            Run(1f);
+            Press(KeyCode.W);
+            Run(0.1f);
+            Assert.Equal(0, uses);
+
+            Run(1f);
+            Press(KeyCode.W);
+            Run(0.6f);
+            Assert.Equal(1, uses);
+            Assert.Equal(2, lured);
+            // The multi-lure list holds every guest in the radius, burning or not.
+            Assert.Equal(new HashSet<Guest> { near, other, calm }, new HashSet<Guest>(multi));
+            Assert.Equal(GuestStates.Followplayer, near.StateController.CurrentState.GetState());
+            Assert.Equal(GuestStates.Walking, far.StateController.CurrentState.GetState());
+            Assert.Equal(GuestStates.Idle, calm.StateController.CurrentState.GetState());
+            Assert.Equal(player.transform.position, near.Agent.destination);
+
+            Run(2f);
+            Assert.Equal(GuestStates.Walking, near.StateController.CurrentState.GetState());
+        }
+
+        [Fact]
+        public void InThePoolTheWhistleIsRefusedAndFollowersGiveUp()
+        {
+            var player = Play(1, countdown: 0f);
+            PointAt(player.transform.position + new Vector3(0, 0, 6));
+            var guest = GuestAt(5f, 0f);
+            guest.StateController.OverrideCurrentState(new OnfireState());
+            Run(2.1f);
+            Press(KeyCode.W);
+            Run(0.1f);
+            Assert.Equal(GuestStates.Followplayer, guest.StateController.CurrentState.GetState());
+
+            player.Interactions.PlayerIsInPool = true;
+            Run(0.6f);
+            Assert.Equal(GuestStates.Walking, guest.StateController.CurrentState.GetState());
+            Run(2f);
+            Press(KeyCode.W);
+            Run(0.1f);
+            Assert.Equal(GuestStates.Walking, guest.StateController.CurrentState.GetState());
+        }
+
+        [Fact]
+        public void MouseOnlyAClickNearbySlapsAndAClickOnThePlayerWhistles()
+        {
+            var player = Play(0, countdown: 0f);
+            var mouse = MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.PlayerConfig.MouseConfig;
+            Guest slapped = GuestAt(0.5f, 1.5f), burning = GuestAt(8f, 0f);
+            burning.StateController.OverrideCurrentState(new OnfireState());
+            PointAt(player.transform.position + new Vector3(0, 0, 3));
+            Run(2.1f);
+            Click();
+            Run(0.1f);
+            Assert.Equal(GuestStates.KnockBack, slapped.StateController.CurrentState.GetState());
+
+            PointAt(player.transform.position + new Vector3(0, 1, 0));
+            Click();
+            Run(0.1f);
+            Assert.Same(mouse.WistleSprite, Cursor.Current);
+            Assert.Equal(GuestStates.Followplayer, burning.StateController.CurrentState.GetState());
+            Assert.Equal(0f, player.transform.position.z, 1);
         }
 
         [Fact]

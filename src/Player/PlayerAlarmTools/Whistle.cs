@@ -28,7 +28,8 @@ namespace PoolPartyPanic.Assets.Scripts.Player.PlayerAlarmTools
                 foreach (var col in hitColliders)
                 {
                     Guest.Guest guest = col.gameObject.GetComponent<Guest.Guest>();
-                    if (guest != null)
+                    // A guest with several colliders on the layer is lured once.
+                    if (guest != null && !guestsHit.Contains(guest))
                     {
                         guest.GuestInteractionHandler.GetTaunted(Player);
                         guestsHit.Add(guest);
