@@ -16,7 +16,7 @@ public static partial class Level
 
     static partial void AddPlayer(SceneConfig config)
     {
-        StartPlayer(new Vector3(0, 0, -6), 3f);
+        StartPlayer(new Vector3(0, 0, 10), 3f);
         // The cursor rests in the middle of the screen, where the camera looks at the player.
         Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
     }

@@ -5,9 +5,12 @@ using PoolPartyPanic.Assets.Scripts.Guest;
 using PoolPartyPanic.Assets.Scripts.Guest.State;
 using PoolPartyPanic.Assets.Scripts.Guest.State.States;
 using PoolPartyPanic.Assets.Scripts.Level;
+using PoolPartyPanic.Assets.Scripts.Level.Interactable;
 using PoolPartyPanic.Assets.Scripts.Manager;
 using PoolPartyPanic.Assets.Scripts.Manager.Event;
 using PoolPartyPanic.Assets.Scripts.Player;
+using PoolPartyPanic.Assets.Scripts.Player.PlayerActionTools;
+using PoolPartyPanic.Assets.Scripts.Player.PlayerAlarmTools;
 using PoolPartyPanic.Assets.Scripts.UI.Hud;
 using PoolPartyPanic.Assets.Scripts.Utils;
 using UnityEngine;
@@ -58,6 +61,19 @@ namespace Scripts.Tests
             Input.SetKey(key, false);
         }
 
+        /// <summary>Walks with the left button held toward the given side until the player passes the point.</summary>
+        private static void WalkUntil(Player player, Vector3 toward, Func<Vector3, bool> there)
+        {
+            Input.SetMouseButton(0, true);
+            while (!there(player.transform.position))
+            {
+                PointAt(player.transform.position + toward * 6f);
+                Engine.Step(0.02f);
+            }
+            Input.SetMouseButton(0, false);
+            Run(0.1f);
+        }
+
         /// <summary>Holds the left mouse button for one frame.</summary>
         private static void Click()
         {
@@ -80,6 +96,9 @@ namespace Scripts.Tests
         public void TheCountdownStartsInputThenTheLeftButtonWalksWhereThePlayerFacesAndTheCameraFollows()
         {
             var player = Play(1, countdown: 1f);
+            Assert.True(player.CompareTag("Player"));
+            Assert.IsType<Whistle>(player.Interactions.AlarmTool);
+            Assert.NotNull(player.Interactions.RightHand.GetComponentInChildren<Towel>());
             int started = 0;
             Camera.main.GetComponent<CountdownTimer>().StartEvent += () => started++;
             PointAt(player.transform.position + new Vector3(6, 0, 0));
@@ -186,6 +205,43 @@ namespace Scripts.Tests
         }
 
         [Fact]
+        public void ThePlayerOpensAClosedParasolWithEAndRubsTheGuestOnTheOccupiedSunbed()
+        {
+            var player = Play(1, countdown: 0f);
+            player.transform.position = new Vector3(1.5f, 0, 0);
+            var sunbed = Level.SunbedAt(new Vector3(0, 0, 5), 0);
+            var parasol = Level.ParasolOver(sunbed);
+            var guest = GuestAt(-2f, 5f);
+            guest.StateController.OverrideCurrentState(new RestingOnSunbedState(true));
+            List<AbstractInteractable> entered = new List<AbstractInteractable>(), left = new List<AbstractInteractable>(), used = new List<AbstractInteractable>();
+            var satisfied = new List<float>();
+            MonoSingleton<PlayerEventManager>.Instance.PlayerEntersInteractableTriggerEvent += (p, i) => entered.Add(i);
+            MonoSingleton<PlayerEventManager>.Instance.PlayerLeavesInteractableTriggerEvent += (p, i) => left.Add(i);
+            MonoSingleton<PlayerEventManager>.Instance.PlayerUsesInteractableEvent += (p, i) => used.Add(i);
+            MonoSingleton<GuestEventManager>.Instance.GuestGetsSatisfiedEvent += (g, value) => satisfied.Add(value);
+            var config = MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig;
+            Run(1f);
+
+            WalkUntil(player, Vector3.forward, at => at.z > 3.6f);
+            Assert.Same(parasol, player.Interactions.Interactable);
+            Assert.Equal(new AbstractInteractable[] { parasol }, entered);
+            Press(KeyCode.E);
+            Assert.Equal(Parasol.ParasolState.Hiding, parasol.CurrentState);
+            Assert.True(parasol.AudioSource.isPlaying);
+            Assert.Equal(new AbstractInteractable[] { parasol }, used);
+            Assert.Equal(new[] { config.Satisfaction.OpenParaol }, satisfied);
+
+            WalkUntil(player, Vector3.left, at => at.x < -0.4f);
+            Assert.Same(sunbed, player.Interactions.Interactable);
+            Assert.Equal(entered, left);
+            Press(KeyCode.E);
+            Run(0.1f);
+            Assert.True(guest.HasSunscreen);
+            Assert.Equal(config.States.SecondsSunCream, guest.SecondsSunscreen);
+            Assert.Equal(config.Satisfaction.GetCreamed, satisfied.Last());
+        }
+
+        [Fact]
         public void MouseOnlyAClickNearbySlapsAndAClickOnThePlayerWhistles()
         {
             var player = Play(0, countdown: 0f);
@@ -204,6 +260,18 @@ namespace Scripts.Tests
             Assert.Same(mouse.WistleSprite, Cursor.Current);
             Assert.Equal(GuestStates.Followplayer, burning.StateController.CurrentState.GetState());
             Assert.Equal(0f, player.transform.position.z, 1);
+        }
+
+        [Fact]
+        public void MouseOnlyAClickOnAParasolInRangeOpensIt()
+        {
+            var player = Play(0, countdown: 0f);
+            var parasol = Level.ParasolOver(Level.SunbedAt(new Vector3(-1.5f, 0, 3), 0));
+            PointAt(parasol.transform.position + new Vector3(0, 0.5f, 0));
+            Run(1.1f);
+            Assert.Same(MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.PlayerConfig.MouseConfig.ParasolSprite, Cursor.Current);
+            Click();
+            Assert.Equal(Parasol.ParasolState.Hiding, parasol.CurrentState);
         }
 
         [Fact]
