@@ -274,6 +274,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
                 if (!_usedPickupThisKeypress)
                 {
                     CurrentPickup.Use();
+                    MonoSingleton<PlayerEventManager>.Instance.FirePlayerUsesPickupableEvent(_player, CurrentPickup);
                     _usedPickupThisKeypress = true;
                 }
             }

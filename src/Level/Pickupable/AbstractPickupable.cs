@@ -174,6 +174,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
  			if (ap == null && CanBePickedUp)
 			{
 				interactionHandler.PickupablePickUp = this;
+				MonoSingleton<PlayerEventManager>.Instance.FirePlayerEnteredPickupTriggerEvent(player, this);
 			}
 		}
 
@@ -205,6 +206,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
 			if (ap == this)
 			{
 				interactionHandler.PickupablePickUp = null;
+				MonoSingleton<PlayerEventManager>.Instance.FirePlayerLeavesPickupableTriggerEvent(player, this);
 				player = null;
 			}
 		}
@@ -249,6 +251,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
 			
 			StopUsing();
 			SetDefault();
+			MonoSingleton<PlayerEventManager>.Instance.FirePlayerDroppedPickupableEvent(MonoSingleton<GameManager>.Instance.Player, this);
         }
 
 		/// <summary>

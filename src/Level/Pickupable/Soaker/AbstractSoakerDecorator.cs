@@ -16,7 +16,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable.Soaker
         {
             // Parent is set only when the player already holds a soaker; otherwise nothing changes
             // and Parent stays null.
-            var pick = MonoSingleton<GameManager>.Instance.Player.Interactions.PickupablePickUp as AbstractSoakerComponent;
+            var pick = MonoSingleton<GameManager>.Instance.Player.Interactions.CurrentPickup as AbstractSoakerComponent;
             if (pick != null)
             {
                 Parent = pick;

@@ -15,6 +15,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable.Soaker.Components
 
         public override void PickUp()
         {
+            base.PickUp();
             Parent.PickUp();
             // MaxVolume grows on every pickup, so picking the tank up twice adds 150 twice.
             Parent.MaxVolume += MaxVolumeIncrease;
