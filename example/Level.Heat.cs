@@ -43,21 +43,21 @@ public static partial class Level
     }
 
     /// <summary>
-    /// A parasol beside the sunbed, set as its Parasol: a trigger on the Interactable layer for the
-    /// player, and a canopy over the sunbed (Default layer, so it shades) that its "SwapMesh"
-    /// animation shows when it opens and hides when it closes.
+    /// A parasol at the foot of the sunbed, set as its Parasol: a trigger on the Interactable layer
+    /// for the player, and a canopy over the sunbed (Default layer, so it shades) that its
+    /// "SwapMesh" animation shows when it opens and hides when it closes.
     /// </summary>
     public static Parasol ParasolOver(Sunbed sunbed)
     {
-        var go = new GameObject("Parasol") { layer = LayerMask.NameToLayer("Interactable") };
-        go.transform.SetParent(sunbed.transform, false);
-        go.transform.localPosition = new Vector3(1.5f, 0, 0);
+        var go = Placed("Parasol", sunbed.transform, new Vector3(0, 0, -1.6f));
+        go.layer = LayerMask.NameToLayer("Interactable");
         var trigger = go.AddComponent<BoxCollider>();
         trigger.isTrigger = true;
         trigger.center = new Vector3(0, 0.5f, 0);
-        trigger.size = new Vector3(2, 1, 2);
-        var canopy = Placed("Canopy", go.transform, new Vector3(-1.5f, 2.6f, 0));
-        canopy.AddComponent<BoxCollider>().size = new Vector3(3.5f, 0.1f, 3.5f);
+        trigger.size = new Vector3(1.2f, 1, 1.2f);
+        // Over the sunbed, moved toward the sun so that its shade falls on the bed.
+        var canopy = Placed("Canopy", go.transform, new Vector3(-0.6f, 2.6f, 2.2f));
+        canopy.AddComponent<BoxCollider>().size = new Vector3(3, 0.1f, 3);
         canopy.SetActive(false);
         var animator = go.AddComponent<Animator>();
         animator.AddEvent("SwapMesh", "SwapMesh");
@@ -90,9 +90,11 @@ public static partial class Level
 
     static partial void AddHeat(SceneConfig config)
     {
-        var pool = PoolWater(new Vector3(0, 0, 30), new Vector3(14, 2, 10));
+        // At the slide's end and around a sample position the guests roam to.
+        var pool = PoolWater(new Vector3(9, 0, 27), new Vector3(10, 2, 10));
         pool.HeatIncreaseSpeed = 2f;
-        Roof(new Vector3(-14, 4, 16), new Vector3(8, 0.2f, 8));
+        // A shelter by the first sample position.
+        Roof(new Vector3(-2, 4, 12), new Vector3(6, 0.2f, 6));
         foreach (var sunbed in Object.FindObjectsOfType<Sunbed>()) ParasolOver(sunbed);
 
         var guests = MonoSingleton<GuestEventManager>.Instance;
