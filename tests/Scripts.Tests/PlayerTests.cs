@@ -208,7 +208,7 @@ namespace Scripts.Tests
         public void ThePlayerOpensAClosedParasolWithEAndRubsTheGuestOnTheOccupiedSunbed()
         {
             var player = Play(1, countdown: 0f);
-            player.transform.position = new Vector3(1.5f, 0, 0);
+            player.transform.position = new Vector3(0.9f, 0, 0);
             var sunbed = Level.SunbedAt(new Vector3(0, 0, 5), 0);
             var parasol = Level.ParasolOver(sunbed);
             var guest = GuestAt(-2f, 5f);
@@ -231,7 +231,7 @@ namespace Scripts.Tests
             Assert.Equal(new AbstractInteractable[] { parasol }, used);
             Assert.Equal(new[] { config.Satisfaction.OpenParaol }, satisfied);
 
-            WalkUntil(player, Vector3.left, at => at.x < -0.4f);
+            WalkUntil(player, Vector3.forward, at => at.z > 4.6f);
             Assert.Same(sunbed, player.Interactions.Interactable);
             Assert.Equal(entered, left);
             Press(KeyCode.E);
@@ -266,7 +266,7 @@ namespace Scripts.Tests
         public void MouseOnlyAClickOnAParasolInRangeOpensIt()
         {
             var player = Play(0, countdown: 0f);
-            var parasol = Level.ParasolOver(Level.SunbedAt(new Vector3(-1.5f, 0, 3), 0));
+            var parasol = Level.ParasolOver(Level.SunbedAt(new Vector3(-2.5f, 0, 3), 0));
             PointAt(parasol.transform.position + new Vector3(0, 0.5f, 0));
             Run(1.1f);
             Assert.Same(MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.PlayerConfig.MouseConfig.ParasolSprite, Cursor.Current);
