@@ -113,14 +113,14 @@ namespace Scripts.Tests
         [Fact]
         public void MouseOnlyTheRightButtonOnAnItemPicksItUpAndOnceLetGoAndPressedAgainDropsIt()
         {
-            var bucket = Level.IceBucketAt(new Vector3(2, 0, 2));
+            var bottle = Level.SunscreenBottleAt(new Vector3(2, 0, 2));
             var player = Play(scheme: 0);
             PointAt(new Vector3(2, 0.5f, 2));
             Run(0.04f);
-            Assert.Same(bucket, player.Interactions.PickupablePickUp);
+            Assert.Same(bottle, player.Interactions.PickupablePickUp);
             Input.SetMouseButton(1, true);
             Run(0.2f);
-            Assert.Same(bucket, player.Interactions.CurrentPickup);
+            Assert.Same(bottle, player.Interactions.CurrentPickup);
             Input.SetMouseButton(1, false);
             Run(0.04f);
             Input.SetMouseButton(1, true);

@@ -341,7 +341,8 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
 		{
 			IceBucket,
 			SuperSoaker,
-			FireExtinghuiser
+			FireExtinghuiser,
+			SunscreenBottle
 		} 
 	}
 }

@@ -96,7 +96,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable.Sunscreen
 
         public override PickupableType GetPickupableType()
         {
-            throw new NotImplementedException();
+            return PickupableType.SunscreenBottle;
         }
 
         public override bool CanBeUsed()
