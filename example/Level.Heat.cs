@@ -38,7 +38,7 @@ public static partial class Level
     public static GameObject AshPrefab()
     {
         var ash = GameObject.CreatePrefab("Ash");
-        ash.AddComponent<MeshRenderer>().sharedMaterials = new[] { Blank("Ash") };
+        ash.AddComponent<MeshRenderer>().sharedMaterials = new[] { PlaceholderMaterial("Ash") };
         return ash;
     }
 
@@ -56,7 +56,7 @@ public static partial class Level
         trigger.isTrigger = true;
         trigger.center = new Vector3(0, 0.5f, 0);
         trigger.size = new Vector3(2, 1, 2);
-        var canopy = Child("Canopy", go.transform, new Vector3(-1.5f, 2.6f, 0));
+        var canopy = Placed("Canopy", go.transform, new Vector3(-1.5f, 2.6f, 0));
         canopy.AddComponent<BoxCollider>().size = new Vector3(3.5f, 0.1f, 3.5f);
         canopy.SetActive(false);
         var animator = go.AddComponent<Animator>();
