@@ -171,7 +171,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States.Tutorial
                             yield return new WaitForSeconds(0.5f);
                             if (startTime + _random.Next(
                                     SceneManager.Instance.CurrentSceneInfo.GuestConfig.States.MinTimeWander,
-                                    SceneManager.Instance.CurrentSceneInfo.GuestConfig.States.MaxTimeWander) < Time.time)
+                                    SceneManager.Instance.CurrentSceneInfo.GuestConfig.States.MaxTimeWander) > Time.time)
                             {
                                 // A new random target is picked only once the guest is within 3
                                 // units of the current one.
@@ -206,7 +206,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States.Tutorial
 
                             if (startTimeSwim + _random.Next(
                                     SceneManager.Instance.CurrentSceneInfo.GuestConfig.States.MinTimeSwim,
-                                    SceneManager.Instance.CurrentSceneInfo.GuestConfig.States.MaxTimeSwim) < Time.time)
+                                    SceneManager.Instance.CurrentSceneInfo.GuestConfig.States.MaxTimeSwim) > Time.time)
                             {
                                 if (guest.Agent.isOnNavMesh && guest.Agent.remainingDistance < 3)
                                 {
