@@ -1,7 +1,6 @@
 using PoolPartyPanic.Assets.Scripts.Manager;
 using PoolPartyPanic.Assets.Scripts.UI;
 using PoolPartyPanic.Assets.Scripts.TargetsSystem.Targets;
-using System;
 
 namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
 {
@@ -9,8 +8,8 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
   /// The level's satisfaction goal: the HUD satisfaction scaled by 100, so Amount is on a 0 to 100
   /// scale. Its value when the day ends decides the level.
   /// </summary>
-  [Serializable]
-  public class GuestsSatisfactionAtEndOfDayTarget : BaseTarget
+  [System.Serializable]
+  public class GuestsSatisfactionAtEndOfDayTarget : ChangingValueTarget
   {
     public GuestsSatisfactionAtEndOfDayTarget()
     {
@@ -22,40 +21,12 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
     }
 
     /// <summary>
-    /// Satisfaction rises and falls, so every bound is judged afresh each frame: the goal is
-    /// completed while it holds and fails again when it no longer does. TargetCollector checks it
-    /// every frame and never at the end of the day, so CheckLessThanAtEndOfDay plays no part.
+    /// TargetCollector checks this goal every frame and never at the end of the day, so
+    /// CheckLessThanAtEndOfDay plays no part.
     /// </summary>
-    public override bool CheckTargetCompleted()
+    protected override bool WaitsForEndOfDay
     {
-      float satisfaction = GetCurrentValue();
-      switch (TargetCompletionType)
-      {
-        case TargetCompletionType.HAVE_LESS_THAN:
-          Judge(satisfaction < Amount);
-          break;
-        case TargetCompletionType.HAVE_MORE_THAN:
-          Judge(satisfaction > Amount);
-          break;
-        case TargetCompletionType.HAVE_EXACTLY:
-          Judge(Math.Abs(satisfaction - Amount) < _floatPrecision);
-          break;
-        case TargetCompletionType.HAVE_MINIMUM_INCLUDING_AMOUNT:
-          Judge(satisfaction >= Amount);
-          break;
-        case TargetCompletionType.HAVE_MAXIMUM_INCLUDING_AMOUNT:
-          Judge(satisfaction <= Amount);
-          break;
-      }
-      return Completed;
-    }
-
-    private void Judge(bool holds)
-    {
-      if (holds)
-        CompleteTarget();
-      else
-        FailTarget();
+      get { return false; }
     }
 
     /// <summary>

@@ -3,7 +3,6 @@ using PoolPartyPanic.Assets.Scripts.Manager.Event;
 using PoolPartyPanic.Assets.Scripts.Player;
 using PoolPartyPanic.Assets.Scripts.Player.PlayerActionTools;
 using PoolPartyPanic.Assets.Scripts.TargetsSystem.Targets;
-using System;
 
 namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
 {
@@ -12,7 +11,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
   /// give 75.
   /// </summary>
   [System.Serializable]
-  public class TowelAccuracyTarget : BaseTarget
+  public class TowelAccuracyTarget : ChangingValueTarget
   {
     private int _towelTimesUsed;
     private int _towelTimesHit;
@@ -47,44 +46,6 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
         _currentWhipHit = true;
         _towelTimesHit++;
       }
-    }
-
-    /// <summary>
-    /// Accuracy rises and falls, so every bound is judged afresh each frame: the goal is completed
-    /// while it holds and fails again when it no longer does.
-    /// </summary>
-    public override bool CheckTargetCompleted()
-    {
-      float accuracy = GetCurrentValue();
-      switch (TargetCompletionType)
-      {
-        case TargetCompletionType.HAVE_LESS_THAN:
-          if (!CheckLessThanAtEndOfDay)
-            Judge(accuracy < Amount);
-          break;
-        case TargetCompletionType.HAVE_MORE_THAN:
-          Judge(accuracy > Amount);
-          break;
-        case TargetCompletionType.HAVE_EXACTLY:
-          Judge(Math.Abs(accuracy - Amount) < _floatPrecision);
-          break;
-        case TargetCompletionType.HAVE_MINIMUM_INCLUDING_AMOUNT:
-          Judge(accuracy >= Amount);
-          break;
-        case TargetCompletionType.HAVE_MAXIMUM_INCLUDING_AMOUNT:
-          if (!CheckLessThanAtEndOfDay)
-            Judge(accuracy <= Amount);
-          break;
-      }
-      return Completed;
-    }
-
-    private void Judge(bool holds)
-    {
-      if (holds)
-        CompleteTarget();
-      else
-        FailTarget();
     }
 
     /// <summary>

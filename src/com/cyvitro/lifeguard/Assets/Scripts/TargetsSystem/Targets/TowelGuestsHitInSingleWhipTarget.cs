@@ -10,9 +10,8 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
   /// Tracks the most guests slapped by one towel whip.
   /// </summary>
   [System.Serializable]
-  public class TowelGuestsHitInSingleWhipTarget : BaseTarget
+  public class TowelGuestsHitInSingleWhipTarget : RisingCountTarget
   {
-    private int _guestsMaxHitInSingleWhip;
     private int _guestsHitInCurrentWhip;
 
     public TowelGuestsHitInSingleWhipTarget(BaseTarget baseTarget)
@@ -36,69 +35,8 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
     {
       _guestsHitInCurrentWhip++;
 
-      if (_guestsHitInCurrentWhip > _guestsMaxHitInSingleWhip)
-        _guestsMaxHitInSingleWhip = _guestsHitInCurrentWhip;
-    }
-
-    /// <summary>
-    /// The peak only rises, so upper bounds once reached fail for good, as for GuestsMaxBurning.
-    /// </summary>
-    public override bool CheckTargetCompleted()
-    {
-      switch (TargetCompletionType)
-      {
-        case TargetCompletionType.HAVE_LESS_THAN:
-          if (!CantBeCompletedAnymore && !CheckLessThanAtEndOfDay)
-          {
-            if (_guestsMaxHitInSingleWhip < Amount)
-              CompleteTarget();
-            else
-            {
-              CantBeCompletedAnymore = true;
-              FailTarget();
-            }
-          }
-          break;
-        case TargetCompletionType.HAVE_MORE_THAN:
-          if (_guestsMaxHitInSingleWhip > Amount)
-            CompleteTarget();
-          break;
-        case TargetCompletionType.HAVE_EXACTLY:
-          if (!CantBeCompletedAnymore)
-          {
-            if (_guestsMaxHitInSingleWhip == (int)Amount)
-              CompleteTarget();
-            else
-            {
-              if (_guestsMaxHitInSingleWhip > Amount)
-                CantBeCompletedAnymore = true;
-              FailTarget();
-            }
-          }
-          break;
-        case TargetCompletionType.HAVE_MINIMUM_INCLUDING_AMOUNT:
-          if (_guestsMaxHitInSingleWhip >= Amount)
-            CompleteTarget();
-          break;
-        case TargetCompletionType.HAVE_MAXIMUM_INCLUDING_AMOUNT:
-          if (!CantBeCompletedAnymore && !CheckLessThanAtEndOfDay)
-          {
-            if (_guestsMaxHitInSingleWhip <= Amount)
-              CompleteTarget();
-            else
-            {
-              CantBeCompletedAnymore = true;
-              FailTarget();
-            }
-          }
-          break;
-      }
-      return Completed;
-    }
-
-    protected override float GetCurrentValue()
-    {
-      return _guestsMaxHitInSingleWhip;
+      if (_guestsHitInCurrentWhip > Count)
+        Count = _guestsHitInCurrentWhip;
     }
   }
 }

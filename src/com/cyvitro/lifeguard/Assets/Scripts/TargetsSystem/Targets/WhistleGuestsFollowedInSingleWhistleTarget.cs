@@ -10,9 +10,8 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
   /// Tracks the most guests lured into following the player by one whistle blow.
   /// </summary>
   [System.Serializable]
-  public class WhistleGuestsFollowedInSingleWhistleTarget : BaseTarget
+  public class WhistleGuestsFollowedInSingleWhistleTarget : RisingCountTarget
   {
-    private int _guestsMaxFollowedInSingleWhistle;
     private int _guestsFollowedInCurrentWhistle;
 
     public WhistleGuestsFollowedInSingleWhistleTarget(BaseTarget baseTarget)
@@ -36,69 +35,8 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
     {
       _guestsFollowedInCurrentWhistle++;
 
-      if (_guestsFollowedInCurrentWhistle > _guestsMaxFollowedInSingleWhistle)
-        _guestsMaxFollowedInSingleWhistle = _guestsFollowedInCurrentWhistle;
-    }
-
-    /// <summary>
-    /// The peak only rises, so upper bounds once reached fail for good, as for GuestsMaxBurning.
-    /// </summary>
-    public override bool CheckTargetCompleted()
-    {
-      switch (TargetCompletionType)
-      {
-        case TargetCompletionType.HAVE_LESS_THAN:
-          if (!CantBeCompletedAnymore && !CheckLessThanAtEndOfDay)
-          {
-            if (_guestsMaxFollowedInSingleWhistle < Amount)
-              CompleteTarget();
-            else
-            {
-              CantBeCompletedAnymore = true;
-              FailTarget();
-            }
-          }
-          break;
-        case TargetCompletionType.HAVE_MORE_THAN:
-          if (_guestsMaxFollowedInSingleWhistle > Amount)
-            CompleteTarget();
-          break;
-        case TargetCompletionType.HAVE_EXACTLY:
-          if (!CantBeCompletedAnymore)
-          {
-            if (_guestsMaxFollowedInSingleWhistle == (int)Amount)
-              CompleteTarget();
-            else
-            {
-              if (_guestsMaxFollowedInSingleWhistle > Amount)
-                CantBeCompletedAnymore = true;
-              FailTarget();
-            }
-          }
-          break;
-        case TargetCompletionType.HAVE_MINIMUM_INCLUDING_AMOUNT:
-          if (_guestsMaxFollowedInSingleWhistle >= Amount)
-            CompleteTarget();
-          break;
-        case TargetCompletionType.HAVE_MAXIMUM_INCLUDING_AMOUNT:
-          if (!CantBeCompletedAnymore && !CheckLessThanAtEndOfDay)
-          {
-            if (_guestsMaxFollowedInSingleWhistle <= Amount)
-              CompleteTarget();
-            else
-            {
-              CantBeCompletedAnymore = true;
-              FailTarget();
-            }
-          }
-          break;
-      }
-      return Completed;
-    }
-
-    protected override float GetCurrentValue()
-    {
-      return _guestsMaxFollowedInSingleWhistle;
+      if (_guestsFollowedInCurrentWhistle > Count)
+        Count = _guestsFollowedInCurrentWhistle;
     }
   }
 }
