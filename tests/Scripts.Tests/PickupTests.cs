@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using PoolPartyPanic.Assets.Scripts.Guest;
-using PoolPartyPanic.Assets.Scripts.Guest.State.States;
 using PoolPartyPanic.Assets.Scripts.Level.Config;
 using PoolPartyPanic.Assets.Scripts.Level.Interactable;
 using PoolPartyPanic.Assets.Scripts.Level.Pickupable.Soaker;
@@ -12,7 +10,6 @@ using PoolPartyPanic.Assets.Scripts.Player;
 using PoolPartyPanic.Assets.Scripts.Utils;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Scripts.Tests
 {
@@ -41,17 +38,6 @@ namespace Scripts.Tests
             return MonoSingleton<GameManager>.Instance.Player;
         }
 
-        /// <summary>A guest standing idle in the park.</summary>
-        private static Guest GuestAt(float x, float z)
-        {
-            var guest = ((GameObject)Object.Instantiate(Level.GuestPrefab(), new Vector3(x, 0, z), Quaternion.identity)).GetComponent<Guest>();
-            Engine.Step(0.02f);
-            guest.IsInPark = true;
-            guest.gameObject.layer = LayerMask.NameToLayer("Guest");
-            guest.StateController.OverrideCurrentState(new IdleState());
-            return guest;
-        }
-
         /// <summary>Holds the key for the given seconds, then lets go for a few frames.</summary>
         private static void Press(KeyCode key, float seconds = 0.02f)
         {
@@ -59,16 +45,6 @@ namespace Scripts.Tests
             Run(seconds);
             Input.SetKey(key, false);
             Run(0.06f);
-        }
-
-        /// <summary>Puts the cursor where the main camera sees the given point of the world.</summary>
-        private static void PointAt(Vector3 world)
-        {
-            var camera = Camera.main;
-            var d = camera.transform.InverseTransformDirection(world - camera.transform.position);
-            float half = (float)Math.Tan(camera.fieldOfView * Mathf.Deg2Rad / 2f);
-            Input.mousePosition = new Vector3((d.x / d.z / (half * Screen.width / Screen.height) + 1f) / 2f * Screen.width,
-                (d.y / d.z / half + 1f) / 2f * Screen.height, 0);
         }
 
         private static void MoveTo(Player player, Vector3 position)

@@ -15,7 +15,6 @@ using PoolPartyPanic.Assets.Scripts.UI.Hud;
 using PoolPartyPanic.Assets.Scripts.Utils;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Scripts.Tests
 {
@@ -40,17 +39,6 @@ namespace Scripts.Tests
             Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
             Run(0.06f);
             return MonoSingleton<GameManager>.Instance.Player;
-        }
-
-        /// <summary>A guest standing idle in the park at the given point, as one is once it has entered.</summary>
-        private static Guest GuestAt(float x, float z)
-        {
-            var guest = ((GameObject)Object.Instantiate(Level.GuestPrefab(), new Vector3(x, 0, z), Quaternion.identity)).GetComponent<Guest>();
-            Engine.Step(0.02f);
-            guest.IsInPark = true;
-            guest.gameObject.layer = LayerMask.NameToLayer("Guest");
-            guest.StateController.OverrideCurrentState(new IdleState());
-            return guest;
         }
 
         /// <summary>Holds the key for one frame.</summary>
@@ -80,16 +68,6 @@ namespace Scripts.Tests
             Input.SetMouseButton(0, true);
             Engine.Step(0.02f);
             Input.SetMouseButton(0, false);
-        }
-
-        /// <summary>Puts the cursor where the main camera sees the given point of the world.</summary>
-        private static void PointAt(Vector3 world)
-        {
-            var camera = Camera.main;
-            var d = camera.transform.InverseTransformDirection(world - camera.transform.position);
-            float half = (float)Math.Tan(camera.fieldOfView * Mathf.Deg2Rad / 2f);
-            Input.mousePosition = new Vector3((d.x / d.z / (half * Screen.width / Screen.height) + 1f) / 2f * Screen.width,
-                (d.y / d.z / half + 1f) / 2f * Screen.height, 0);
         }
 
         [Fact]
