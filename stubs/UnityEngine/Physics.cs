@@ -201,14 +201,17 @@ namespace UnityEngine
 
             foreach (var ps in Engine.Active<ParticleSystem>()) ps.Spray(colliders);
 
+            // The contacts of this step, as the colliders stand before any message moves them.
+            var bodies = colliders.Select(c => c.attachedRigidbody).ToArray();
+            var bounds = colliders.Select(c => c.bounds).ToArray();
             var touching = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if (!(a.isTrigger || b.isTrigger) || (a.attachedRigidbody == null && b.attachedRigidbody == null)) continue;
-                    if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
-                    if (!a.bounds.Intersects(b.bounds)) continue;
+                    if (!(a.isTrigger || b.isTrigger) || (bodies[i] == null && bodies[j] == null)) continue;
+                    if (bodies[i] != null && bodies[i] == bodies[j]) continue;
+                    if (!bounds[i].Intersects(bounds[j])) continue;
                     touching.Add((a, b));
                     var message = _touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter";
                     Notify(a, b, message);
