@@ -1,7 +1,9 @@
 using PoolPartyPanic.Assets.Scripts.Level.Interactable;
 using PoolPartyPanic.Assets.Scripts.Level.Interactable.Pool;
 using PoolPartyPanic.Assets.Scripts.Level.Pickupable.Bucket;
+using PoolPartyPanic.Assets.Scripts.Level.Pickupable.Extinguisher;
 using PoolPartyPanic.Assets.Scripts.Level.Pickupable.Soaker;
+using PoolPartyPanic.Assets.Scripts.Level.Pickupable.Sunscreen;
 using PoolPartyPanic.Assets.Scripts.Manager;
 using PoolPartyPanic.Assets.Scripts.Manager.Event;
 using PoolPartyPanic.Assets.Scripts.Player.PlayerActionTools;
@@ -113,7 +115,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
 
         private void OnPlayerStoppedUsingPickupEvent(Player player, Level.Pickupable.AbstractPickupable pickup)
         {
-            if (pickup is SuperSoaker)
+            if (pickup is SuperSoaker || pickup is Extinguisher || pickup is SunscreenBottle)
             {
                 if (_animator == null)
                 {
@@ -126,7 +128,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
 
         private void OnPlayerStartedUsingPickupEvent(Player player, Level.Pickupable.AbstractPickupable pickup)
         {
-            if (pickup is SuperSoaker)
+            if (pickup is SuperSoaker || pickup is Extinguisher || pickup is SunscreenBottle)
             {
                 if (_animator == null)
                 {

@@ -167,9 +167,7 @@ namespace Scripts.Tests
             MonoSingleton<GuestEventManager>.Instance.GuestGetsExtinguishedEvent += g => putOut = g;
 
             Input.SetKey(KeyCode.A, true);
-            Run(0.02f);
-            player.SendMessage("ShootPickup");
-            Run(0.1f);
+            Run(0.12f);
             Assert.True(extinguisher.IsToggled);
             Assert.Same(guest, putOut);
             Assert.False(guest.IsOnFire);
@@ -181,6 +179,7 @@ namespace Scripts.Tests
             Assert.False(extinguisher.CanBeUsed());
             Input.SetKey(KeyCode.A, false);
             Press(KeyCode.Space);
+            Assert.False(player.Animator.GetBool("isShooting"));
             Assert.False(extinguisher.CanBePickedUp);
             Run(extinguisher.DestroyAfter + 0.1f);
             Assert.True(extinguisher == null);
@@ -257,9 +256,7 @@ namespace Scripts.Tests
             Run(1f);
             float bare = guest.HeatController.HeatLevel - heat;
             Input.SetKey(KeyCode.A, true);
-            Run(0.02f);
-            player.SendMessage("ShootPickup");
-            Run(0.02f);
+            Run(0.04f);
             Input.SetKey(KeyCode.A, false);
             Assert.True(guest.HasSunscreen);
             Assert.Equal(bottle.Secondsprotected, guest.SecondsSunscreen);
