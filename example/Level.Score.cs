@@ -41,7 +41,7 @@ public static partial class Level
         foreach (var (star, text) in new[] { (Results.Target1Star, Results.Target1Text), (Results.Target2Star, Results.Target2Text),
                      (Results.Target3Star, Results.Target3Text) })
             Console.WriteLine("  {0}: \"{1}\"", star.sprite != null ? star.sprite.name : "no star", text.text);
-        Console.WriteLine("  return button usable: {0}", Results.GetComponentInChildren<Button>().interactable);
+        Console.WriteLine("  return button usable: {0}", Results.GetComponentsInChildren<Button>(true)[0].interactable);
     }
 
     private static BaseTarget Goal(Target target, TargetType type)

@@ -52,13 +52,18 @@ public static partial class Level
     {
         if (!config.IsTutorial) return;
         config.SpawnerConfig.MaximumAmountOfGuests = 1;
+        // The sequence takes about 20 s; the tutorial ends with its exit step, not with the day.
+        config.DayConfig.GameplayDurationInSeconds = 40;
         // The walk's time is drawn between the two: the minimum must not be above the maximum.
         config.GuestConfig.States.MinTimeWander = 2;
+        // The one guest must not leave its sequence for a sunbed it walks by.
+        config.GuestConfig.States.ChanceRestingOnChair = 0;
         config.GuestConfig.UseTutorialSequence = true;
+        // The fire last: burned or put out, the guest leaves the sequence.
         config.GuestConfig.TutorialSequence = new[]
         {
-            TutorialStates.EnterPark, TutorialStates.Idle, TutorialStates.OnFire, TutorialStates.Walking,
-            TutorialStates.Swimming, TutorialStates.RestingOnChair, TutorialStates.ExitTutorial
+            TutorialStates.EnterPark, TutorialStates.Idle, TutorialStates.Walking, TutorialStates.Swimming,
+            TutorialStates.RestingOnChair, TutorialStates.OnFire, TutorialStates.ExitTutorial
         };
     }
 
