@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using PoolPartyPanic.Assets.Scripts.Guest;
 using PoolPartyPanic.Assets.Scripts.Guest.State;
 using PoolPartyPanic.Assets.Scripts.Guest.State.States;
@@ -37,7 +38,9 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
         /// <summary>
         /// The counter for the guests in the Park that are on fire and in Range of this Guest
         /// </summary>
-        public int BurningGuestsInRange { get; set; }
+        public int BurningGuestsInRange => _guestsInRange.Count(g => g != null && g.IsOnFire);
+
+        private readonly List<AbstractGuest> _guestsInRange = new List<AbstractGuest>();
 
         public GuestInteractionHandler GuestInteractionHandler { get; protected set; }
 
@@ -210,10 +213,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
                 var collidedGuest = other.GetComponent<AbstractGuest>();
                 if (collidedGuest != null)
                 {
-                    if (collidedGuest.IsOnFire)
-                    {
-                        BurningGuestsInRange++;
-                    }
+                    _guestsInRange.Add(collidedGuest);
                 }
             }
             else if (other.CompareTag("Chair"))
@@ -273,10 +273,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
                 var collidedGuest = other.GetComponent<AbstractGuest>();
                 if (collidedGuest != null)
                 {
-                    if (collidedGuest.IsOnFire && BurningGuestsInRange > 0)
-                    {
-                        BurningGuestsInRange--;
-                    }
+                    _guestsInRange.Remove(collidedGuest);
                 }
             }
         }
@@ -302,12 +299,12 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
                 if (addToPosition)
                 {
                     yPosition = startOffset +
-                    Mathf.Clamp(stepSize * currentDuration, 0, transistionDuration);
+                    Mathf.Clamp(stepSize * currentDuration, 0, 1);
                 }
                 else
                 {
                     yPosition = startOffset -
-                    Mathf.Clamp(stepSize * currentDuration, 0, transistionDuration);
+                    Mathf.Clamp(stepSize * currentDuration, 0, 1);
                 }
                 MeshOffsetTransform.localPosition = new Vector3(0, yPosition, 0);
 

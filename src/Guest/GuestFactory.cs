@@ -55,9 +55,9 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
             guest.name = string.Format("Guest[{0}]", GuestCounter++);
             // Kept inactive so the caller decides when the guest's Start runs.
             guest.SetActive(false);
-            // A new System.Random per guest; ones created close together may share a time seed and
-            // produce the same look.
-            _random = new Random();
+            // One System.Random for all of the factory's guests; new ones created close together
+            // could share a time seed and produce the same look.
+            _random = _random ?? new Random();
             _hairMaterial = null;
 
             // Assumes the mesh child exists and has a third material slot for the suit; without

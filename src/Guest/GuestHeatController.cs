@@ -17,10 +17,12 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
         private readonly Guest _guest;
         /// <summary>
         /// These flags stop each satisfaction coroutine from starting again every frame while heat
-        /// stays above its threshold. The coroutine clears its flag once heat drops back below.
+        /// stays above its threshold, or while the guest burns. The coroutine clears its flag once
+        /// heat drops back below, or the fire is out.
         /// </summary>
         private bool _alreadyToHot = false;
         private bool _alreadyHotterThan = false;
+        private bool _alreadyOnFire = false;
 
         public GuestHeatController(Guest guest) => _guest = guest;
 
@@ -175,7 +177,8 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
             {
                 _guest.StateController.OverrideCurrentState(new OnfireState());
                 MonoSingleton<GuestEventManager>.Instance.FireGuestCaughtFireEvent(_guest);
-                _guest.StartCoroutine(OnFireCoroutine());
+                if (!_alreadyOnFire)
+                    _guest.StartCoroutine(OnFireCoroutine());
             }
             else if (_guest.IsOnFire && HeatLevel < 100f)
             {
@@ -203,6 +206,8 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
         /// </summary>
         private IEnumerator OnFireCoroutine()
         {
+            _alreadyOnFire = true;
+
             while (_guest.IsOnFire)
             {
                 yield return new WaitForSeconds(2f);
@@ -210,6 +215,8 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
                 MonoSingleton<GuestEventManager>.Instance.FireGuestGetsSatisfiedEvent(_guest,
                     MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.Satisfaction.OnFire);
             }
+
+            _alreadyOnFire = false;
         }
 
         private IEnumerator ToHotSatisfactor()

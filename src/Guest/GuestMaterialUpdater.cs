@@ -39,6 +39,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
             else
             {
                 Utils.Log.Error(Log.Regards.Development, "There was no guest assigned to the guestMaterialUpdater");
+                return;
             }
 
             // -----------------------------------------------------------------------

@@ -224,6 +224,19 @@ namespace Scripts.Tests
         }
 
         [Fact]
+        public void AGuestCatchingFireWhileTurningToItsSunbedLeavesItFree()
+        {
+            Park(c => c.GuestConfig.States.ChanceRestingOnChair = 100);
+            var sunbed = Level.SunbedAt(new Vector3(2, 0, 14), 180);
+            var guest = GuestInPark();
+            RunUntil(() => sunbed.IsOccupied);
+            guest.HeatController.HeatLevel = 100;
+            RunUntil(() => guest.IsOnFire && guest.Agent.enabled);
+            Assert.False(sunbed.IsOccupied);
+            Assert.Null(sunbed.Guest);
+        }
+
+        [Fact]
         public void WithEveryBedTakenTheGuestWalksOnUnsatisfied()
         {
             var config = Park(c => c.GuestConfig.States.ChanceRestingOnChair = 1);

@@ -129,6 +129,23 @@ namespace Scripts.Tests
         }
 
         [Fact]
+        public void AGuestPutOutAndAlightAgainWithinTwoSecondsIsPenalisedOnlyEveryTwoSeconds()
+        {
+            var guest = NewGuest(Vector3.zero);
+            var onFire = 0;
+            MonoSingleton<GuestEventManager>.Instance.GuestGetsSatisfiedEvent += (g, s) => onFire += s == _config.GuestConfig.Satisfaction.OnFire ? 1 : 0;
+            guest.HeatController.HeatLevel = 100;
+            Run(1f);
+            guest.HeatController.HitByExtinguisher(10);
+            Run(0.2f);
+            guest.HeatController.HeatLevel = 100;
+            Run(3f);
+            Assert.True(guest.IsOnFire);
+            // Each catching fire and then every 2 seconds from the first: at 0, 1.2, 2 and 4.
+            Assert.Equal(4, onFire);
+        }
+
+        [Fact]
         public void FireSpreadsOnlyWithinTransmitFireRangeAndNotIntoWater()
         {
             _heat.TransmitFireRange = 1.4f;
@@ -141,6 +158,21 @@ namespace Scripts.Tests
             Assert.True(burning.IsOnFire);
             Assert.False(away.IsOnFire);
             Assert.False(swimming.IsOnFire);
+        }
+
+        [Fact]
+        public void ANeighbourThatCatchesFireAndGoesOutInRangeIsCountedWhileItBurns()
+        {
+            _heat.TransmitFireRange = 1.4f;
+            var guest = NewGuest(Vector3.zero);
+            var neighbour = NewGuest(new Vector3(1.5f, 0, 0));
+            Run(0.04f);
+            neighbour.HeatController.HeatLevel = 100;
+            Run(0.04f);
+            Assert.True(neighbour.IsOnFire);
+            Assert.True(guest.BurningGuestsInRange > 0);
+            neighbour.HeatController.HitByExtinguisher(10);
+            Assert.Equal(0, guest.BurningGuestsInRange);
         }
 
         [Fact]

@@ -123,6 +123,8 @@ namespace Scripts.Tests
             Run(1.5f);
             Assert.InRange(right.transform.position.z, 2.5f, 5f);
             Assert.Equal(0.5f, right.transform.position.x, 1);
+            // The stun time starts once the guest has come to rest.
+            Run(1f);
             Assert.True(right.Agent.enabled);
             Assert.False(right.StunParticleSystem.isPlaying);
         }

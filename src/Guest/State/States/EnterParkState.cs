@@ -23,7 +23,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
 				// Integer Random.Range excludes the upper bound, so any index it returns is valid
 				// for a non-empty list.
 				var gateNumber = Random.Range(0, entrances.Count);
-				if (entrances[gateNumber]!=null)
+				if (gateNumber < entrances.Count && entrances[gateNumber]!=null)
 				{
 					entrance = MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.Entrance[gateNumber];
 					guest.Agent.SetDestination(entrance.transform.position);
@@ -31,6 +31,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
 				else
 				{
 					Log.Warn(Log.Regards.Design, "List of entrances might be empty, amount of entrances [{0}]", entrances.Count);
+					yield break;
 				}
 			}
 			catch (System.NullReferenceException e)

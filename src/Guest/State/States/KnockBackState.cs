@@ -54,9 +54,8 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
                 // flies where the player looks.
                 guest.Body.velocity = _player.transform.forward * MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.States.KnockBackForce;
 
-                // Only the x component is checked, so a push that is purely along z passes
-                // straight through this wait.
-                yield return new WaitUntil(() => Math.Abs(guest.Body.velocity.x) < 0.01);
+                // The stun time starts once the guest has stopped flying.
+                yield return new WaitUntil(() => guest.Body.velocity.magnitude < 0.01);
                 yield return new WaitForSeconds(MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.States.SecondsStunned);
 
                 if (guest.StunParticleSystem != null)

@@ -23,9 +23,9 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
 
                 MonoSingleton<GuestEventManager>.Instance.FireGuestGetsSatisfiedEvent(guest, MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.Satisfaction.OnFire);
                 guest.HeatController.TimeStartOnFire = Time.time;
-                // This multiplies the current speed, so each re-entry compounds it: base 3 with
-                // multiplier 1.5 gives 4.5, then 6.75.
-                guest.Agent.speed *= MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.MovementConfig.BurningGuestSpeedMultiplier;
+                // The configured base speed is multiplied, so a re-entry keeps it: base 3 with
+                // multiplier 1.5 gives 4.5 each time.
+                guest.Agent.speed = MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.MovementConfig.GuestSpeed * MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.MovementConfig.BurningGuestSpeedMultiplier;
                 guest.Animator.SetBool("GaatLiggen", false);
                 guest.Animator.SetBool("GaatStaan", false);
                 guest.FireParticleSystem.Play();

@@ -106,10 +106,10 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
             }
             else
             {
-                // Catching fire mid-turn restores physics and navigation, but the bed stays marked
-                // occupied.
+                // Catching fire mid-turn restores physics and navigation and frees the bed again.
                 guest.Body.isKinematic = false;
                 guest.Agent.enabled = true;
+                chair.IsOccupied = false;
                 EndState();
             }
         }

@@ -39,10 +39,14 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States.Tutorial
                         {
                             var entrances = SceneManager.Instance.CurrentSceneInfo.Entrance;
                             int gateNumber = UnityEngine.Random.Range(0, entrances.Count);
-                            if (entrances[gateNumber] != null)
+                            if (gateNumber < entrances.Count && entrances[gateNumber] != null)
                             {
                                 gate = SceneManager.Instance.CurrentSceneInfo.Entrance[gateNumber];
                                 gate.AddGuest(guest);
+                            }
+                            else
+                            {
+                                yield break;
                             }
                         }
                         catch (NullReferenceException)
@@ -102,9 +106,10 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States.Tutorial
                         guest.HeatController.HeatLevel = 100f;
                         guest.IsOnFire = true;
                         guest.HeatController.TimeStartOnFire = Time.time;
-                        // The speed is multiplied rather than set, so running this step twice
-                        // compounds it. For example, 3.5 × 1.5 = 5.25.
-                        guest.Agent.speed *=
+                        // The base speed is multiplied, so running this step twice keeps it. For
+                        // example, 3.5 × 1.5 = 5.25.
+                        guest.Agent.speed =
+                            SceneManager.Instance.CurrentSceneInfo.GuestConfig.MovementConfig.GuestSpeed *
                             SceneManager.Instance.CurrentSceneInfo.GuestConfig.MovementConfig
                                 .BurningGuestSpeedMultiplier;
                         guest.FireParticleSystem.Play();
