@@ -217,6 +217,26 @@ namespace Scripts.Tests
         }
 
         [Fact]
+        public void AGoalLeftUnsetIsSkippedAndTheScoreScreenStillShowsAndSavesTheRest()
+        {
+            Day(1, s =>
+            {
+                Goal(s.SatisfactionTarget, TargetCompletionType.HAVE_MINIMUM_INCLUDING_AMOUNT, 40);
+                Goal(s.Target1, TargetType.TOWEL_TIMES_USED, TargetCompletionType.HAVE_MINIMUM_INCLUDING_AMOUNT, 1);
+                Goal(s.Target2, TargetType.SLIDE_TIMES_USED, TargetCompletionType.HAVE_MORE_THAN, 0);
+            }, level: 4);
+            var panel = Level.ScoreScreen();
+            Whip(0);
+            Run(8f);
+
+            Assert.Equal("done 1/1", panel.Target1Text.text);
+            Assert.Same(panel.StarTargetNotYetCompleted, panel.Target3Star.sprite);
+            Assert.True(panel.GetComponentInChildren<Button>().interactable);
+            var saved = MonoSingleton<LevelProgressManager>.Instance.GetLevelStatistics(4);
+            Assert.Equal((true, false, false, 50f), (saved.FirstTarget, saved.SecondTarget, saved.ThirdTarget, saved.Satisfaction));
+        }
+
+        [Fact]
         public void ProgressKeepsCompletedTargetsAndTheScoreScreenShowsThemAsAlreadyCompleted()
         {
             var progress = MonoSingleton<LevelProgressManager>.Instance;

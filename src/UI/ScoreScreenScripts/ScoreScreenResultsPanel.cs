@@ -109,6 +109,11 @@ namespace PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts {
         /// with both values rounded up. For example, 2.1 becomes "3".
         /// </summary>
         private void PreSetTargetInfo(BaseTarget targetDetails, Text targetText, Image targetStar, bool WasCompleted) {
+            // A goal left unset (NONE) has no details and nothing to show.
+            if (targetDetails == null) {
+                return;
+            }
+
             Regex rgxAmount = new Regex(@"(?i){amount}");
             Regex rgxCurrent = new Regex(@"(?i){current}");
 
@@ -164,7 +169,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts {
                 return;
             }
 
-            star.sprite = target.Completed ? (satisfied ? StarAlreadyCompleted : StarTargetCompleted) : StarTargetNotYetCompleted;
+            star.sprite = target != null && target.Completed ? (satisfied ? StarAlreadyCompleted : StarTargetCompleted) : StarTargetNotYetCompleted;
         }
 
         private void SaveTargets() {
@@ -238,7 +243,9 @@ namespace PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts {
             // The button is enabled only after saving, so leaving through it cannot skip the save.
             yield return new WaitForSeconds(0.5f);
             SaveTargets();
-            _returnToMainMenuButton.interactable = true;
+            if (_returnToMainMenuButton != null) {
+                _returnToMainMenuButton.interactable = true;
+            }
             yield break;
         }
 
@@ -269,7 +276,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts {
             }
 
             Vector3 downScaleFactor = new Vector3(-.02f, -.02f, 0);
-            while (Target1Star.GetComponent<RectTransform>().localScale.x >= 1f) {
+            while (Target1Star.GetComponent<RectTransform>().localScale.x > 1f) {
                 ScaleStarObject(Target1Star.GetComponent<RectTransform>(), downScaleFactor);
                 ScaleStarObject(Target2Star.GetComponent<RectTransform>(), downScaleFactor);
                 ScaleStarObject(Target3Star.GetComponent<RectTransform>(), downScaleFactor);
@@ -293,7 +300,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts {
             UpdateTargetStar(target, star, completed);
 
             Vector3 downScaleFactor = new Vector3(-.02f, -.02f, 0);
-            while (rectTransform.localScale.x >= 1f) {
+            while (rectTransform.localScale.x > 1f) {
                 ScaleStarObject(rectTransform, downScaleFactor);
                 yield return new WaitForEndOfFrame();
             }
