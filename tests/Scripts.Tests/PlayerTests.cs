@@ -162,6 +162,24 @@ namespace Scripts.Tests
         }
 
         [Fact]
+        public void ResettingThePlayerEventsDropsTheMultipleLureListenersToo()
+        {
+            var player = Play(1, countdown: 0f);
+            PointAt(player.transform.position + new Vector3(0, 0, 6));
+            GuestAt(3f, 0f); GuestAt(-3f, 0f);
+            var events = MonoSingleton<PlayerEventManager>.Instance;
+            int heard = 0;
+            PlayerEventManager.PlayerLuredMultipleGuestsEventHandler listener = (p, guests) => heard++;
+            events.PlayerLuredMultipleGuestsEvent += listener;
+            events.ResetSubscribedEventHandlers();
+            events.PlayerLuredMultipleGuestsEvent += listener;
+            Run(2.1f);
+            Press(KeyCode.W);
+            Run(0.6f);
+            Assert.Equal(1, heard);
+        }
+
+        [Fact]
         public void InThePoolTheWhistleIsRefusedAndFollowersGiveUp()
         {
             var player = Play(1, countdown: 0f);

@@ -101,6 +101,7 @@ public class PlayerEventManager : MonoSingleton<PlayerEventManager>
         PlayerUsesAlarmToolEvent = null;
         AlarmToolOffCooldownEvent = null;
         PlayerSlappedMultipleGuestsEvent = null;
+        PlayerLuredMultipleGuestsEvent = null;
         PlayerEnteredPoolEvent = null;
         PlayerExitedPoolEvent = null;
         PlayerMovedEvent = null;

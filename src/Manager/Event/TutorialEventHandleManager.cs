@@ -356,9 +356,11 @@ namespace PoolPartyPanic.Assets.Scripts.Manager.Event {
         }
 
         /// <summary>
-        /// Removes the handlers added in Start, except the level-loaded one.
+        /// Removes the handlers added in Start when this component is destroyed.
         /// </summary>
-        private void Destroy() {
+        private void OnDestroy() {
+            MonoSingleton<SceneManager>.Instance.OnLevelLoadedEvent -= OnLevelLoadedEvent;
+
             MonoSingleton<GuestEventManager>.Instance.GuestBurnedToCrispEvent -= OnGuestBurnedToCrispEvent;
             MonoSingleton<GuestEventManager>.Instance.GuestCaughtFire -= OnGuestCaughtFire;
             MonoSingleton<GuestEventManager>.Instance.GuestClosesParasolEvent -= OnGuestClosesParasolEvent;
