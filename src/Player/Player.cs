@@ -105,14 +105,15 @@ namespace PoolPartyPanic.Assets.Scripts.Player
 
         void FixedUpdate()
         {
-            // Move stores a step already scaled by deltaTime, and it is applied here once.
+            // Move adds each frame's step, scaled by that frame's deltaTime, and their sum is
+            // applied here once, so the speed does not depend on the frame rate.
             if (_playerMovement != Vector3.zero)
                 transform.Translate(_playerMovement, Space.Self);
 
             // Extra gravity is added only when the player is neither grounded nor above the pool.
             if (!PlayerState.IsGrounded && !PlayerState.IsAbovePool)
             {
-                _rigidBody.AddForce(new Vector3(0f, Physics.gravity.y * _rigidBody.mass, 0f), ForceMode.Acceleration);
+                _rigidBody.AddForce(new Vector3(0f, Physics.gravity.y, 0f), ForceMode.Acceleration);
             }
 
             // Cleared every physics step, so Move must be called again each frame to keep walking.
@@ -124,9 +125,9 @@ namespace PoolPartyPanic.Assets.Scripts.Player
             if (!PlayerState.MovementStopped)
             {
                 // Example: speed 10 at 0.016 s per frame gives 0.16 units forward.
-                var zAxisMovement = axisMovement.z * _config.MovementSpeed * Time.deltaTime;
-                var xAxisMovement = axisMovement.x * _config.MovementSpeed * Time.deltaTime;
-                _playerMovement = new Vector3(xAxisMovement, 0, zAxisMovement);
+                var zAxisMovement = axisMovement.z * Interactions.MovementSpeed * Time.deltaTime;
+                var xAxisMovement = axisMovement.x * Interactions.MovementSpeed * Time.deltaTime;
+                _playerMovement += new Vector3(xAxisMovement, 0, zAxisMovement);
 
                 PlayerEventManager.Instance.FirePlayerMovedEvent(this, _playerMovement);
             }

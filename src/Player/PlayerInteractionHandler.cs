@@ -34,6 +34,12 @@ namespace PoolPartyPanic.Assets.Scripts.Player
 
         public AbstractPickupable CurrentPickup { get; private set; }
 
+        /// <summary>
+        /// This player's walking speed: the config's, slowed while a slowing pickup is held. The
+        /// config itself is shared and stays as it is.
+        /// </summary>
+        public float MovementSpeed { get; private set; }
+
         private Boolean _usedPickupThisKeypress;
 
         private AbstractPlayerActionTool _actionTool;
@@ -57,6 +63,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
             _player = player;
             _playerConfig = MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.PlayerConfig;
             _transform = player.transform;
+            MovementSpeed = _playerConfig.MovementSpeed;
             // The player config comes from the current scene, so the SceneManager must already
             // have scene info when a player is built.
             InitPlayer();
@@ -301,7 +308,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
                 {
                     // Dividing by the same multiplier undoes the slowdown; a multiplier of 0.5
                     // takes speed 4 to 2 and back to 4.
-                    _playerConfig.MovementSpeed /= _playerConfig.SpeedMultiplierWithPickUp;
+                    MovementSpeed /= _playerConfig.SpeedMultiplierWithPickUp;
                 }
                 CurrentPickup.Drop();
                 CurrentPickup = null;
@@ -315,7 +322,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
                 CurrentPickup = PickupablePickUp;
                 if (PickupablePickUp.SlowsPlayer)
                 {
-                    _playerConfig.MovementSpeed *= _playerConfig.SpeedMultiplierWithPickUp;
+                    MovementSpeed *= _playerConfig.SpeedMultiplierWithPickUp;
                 }
                 // Only the pickup branch unlocks the player; the drop branch never locked it.
                 _player.PlayerState.SetMouseRotationStopped(false);

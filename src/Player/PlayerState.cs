@@ -41,11 +41,10 @@ namespace PoolPartyPanic.Assets.Scripts.Player
 
     public void Update()
     {
-      // Ray starts 0.3 above the player; its direction is a position vector, so it follows the
-      // world position, not straight down.
+      // Ray starts 0.3 above the player and points straight down, toward 0.25 below the player.
       Vector3 upDirectedVector = _player.gameObject.transform.position + new Vector3(0, 0.3f, 0);
       Vector3 downDirectedVector = _player.gameObject.transform.position - new Vector3(0, 0.25f, 0);
-      Ray ray = new Ray(upDirectedVector, downDirectedVector);
+      Ray ray = new Ray(upDirectedVector, downDirectedVector - upDirectedVector);
 
       // Grounded means a 0.25 radius sphere hits the Ground layer within 1 unit along that ray.
       IsGrounded = Physics.SphereCast(ray, 0.25f, 1, 1 << LayerMask.NameToLayer("Ground"));

@@ -71,7 +71,8 @@ namespace Scripts.Tests
             Press(KeyCode.Space);
             Assert.Same(bucket, player.Interactions.CurrentPickup);
             Assert.Same(player.Interactions.RightHand, bucket.transform.parent);
-            Assert.Equal(speed * _config.PlayerConfig.SpeedMultiplierWithPickUp, _config.PlayerConfig.MovementSpeed, 4);
+            Assert.Equal(speed * _config.PlayerConfig.SpeedMultiplierWithPickUp, player.Interactions.MovementSpeed, 4);
+            Assert.Equal(speed, _config.PlayerConfig.MovementSpeed); // the level's shared config is not slowed
             Assert.Same(bucket, MonoSingleton<HudManager>.Instance.Pickupable);
 
             MoveTo(player, new Vector3(3, 0, 0));
@@ -79,7 +80,7 @@ namespace Scripts.Tests
             Assert.Null(player.Interactions.CurrentPickup);
             Assert.Null(bucket.transform.parent);
             Assert.InRange(Vector3.Distance(player.transform.position + Vector3.up, bucket.transform.position), 0f, 0.01f);
-            Assert.Equal(speed, _config.PlayerConfig.MovementSpeed, 4);
+            Assert.Equal(speed, player.Interactions.MovementSpeed, 4);
             Assert.Null(MonoSingleton<HudManager>.Instance.Pickupable);
             MoveTo(player, new Vector3(-3, 0, 0));
             Assert.Null(player.Interactions.PickupablePickUp);
@@ -133,6 +134,7 @@ namespace Scripts.Tests
             Assert.False(bucket.CanBePickedUp);
             Run(bucket.RespawnDelay + 0.1f);
             Assert.Equal(new Vector3(-2, 0, 10), bucket.transform.position);
+            Assert.Equal(Quaternion.identity, bucket.transform.rotation);
             Assert.True(bucket.CanBePickedUp);
             Assert.Equal(100f, bucket.GetVolume());
             Assert.True(bucket.transform.GetChild(1).GetComponent<MeshRenderer>().enabled);
@@ -234,6 +236,21 @@ namespace Scripts.Tests
             Assert.True(soaker.IsToggled);
             splash.StopUsing();
             Assert.False(soaker.IsToggled);
+        }
+
+        [Fact]
+        public void DroppingTheTankedSoakerAndPickingItUpAgainKeepsItsMaximum()
+        {
+            var soaker = Level.SoakerAt<SuperSoaker>(Vector3.zero);
+            var tank = Level.SoakerAt<TankComponent>(new Vector3(6, 0, 6));
+            Play();
+            Press(KeyCode.Space);
+            tank.PickUp();
+            Press(KeyCode.Space);
+            Assert.Null(soaker.transform.parent);
+            Press(KeyCode.Space);
+            Assert.NotNull(soaker.transform.parent);
+            Assert.Equal(100f + tank.MaxVolumeIncrease, soaker.MaxVolume);
         }
 
         [Fact]

@@ -291,6 +291,20 @@ namespace Scripts.Tests
         }
 
         [Fact]
+        public void AwayFromTheOriginThePlayerIsGroundedAndWalksAsFastAt144FramesPerSecond()
+        {
+            var player = Play(1, countdown: 0f);
+            player.transform.position = new Vector3(10, 0, 10);
+            Run(0.1f);
+            Assert.True(player.PlayerState.IsGrounded);
+
+            PointAt(player.transform.position + new Vector3(6, 0, 0));
+            Input.SetMouseButton(0, true);
+            Engine.Run(0.5f, 1f / 144);
+            Assert.InRange(player.transform.position.x - 10f, 4.5f, 5.5f);
+        }
+
+        [Fact]
         public void AtDayEndInputStops()
         {
             var player = Play(1, countdown: 0f, daySeconds: 1);

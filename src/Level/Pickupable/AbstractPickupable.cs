@@ -279,8 +279,8 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
 				TurningSpeed = _saveTurningSpeed;
 			}
 			
-			// This all-zero quaternion is not the identity rotation.
-			transform.rotation = new Quaternion(0, 0, 0, 0);
+			// Stands the item upright again, the rotation IceBucket's Respawn gives too.
+			transform.rotation = Quaternion.identity;
 		}
 		
 		/// <summary>

@@ -190,8 +190,8 @@ namespace PoolPartyPanic.Assets.Scripts.Player.Controls
         {
             RaycastHit hit;
 
-            // The return value is ignored, so if no ground is hit, hit.point stays at its default.
-            Physics.Raycast(mouseRay, out hit, 200f, LayerMask.GetMask("Ground"));
+            // Without ground under the cursor there is no point to measure to, so no walking.
+            if (!Physics.Raycast(mouseRay, out hit, 200f, LayerMask.GetMask("Ground"))) return false;
             float dist = Vector3.Distance(player.transform.position, hit.point);
             if (dist > SceneManager.Instance.CurrentSceneInfo.PlayerConfig.MouseConfig.ActionToolRadius)
             {

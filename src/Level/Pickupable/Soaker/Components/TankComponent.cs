@@ -15,10 +15,13 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable.Soaker.Components
 
         public override void PickUp()
         {
+            var wrapped = Parent;
             base.PickUp();
             Parent.PickUp();
-            // MaxVolume grows on every pickup, so picking the tank up twice adds 150 twice.
-            Parent.MaxVolume += MaxVolumeIncrease;
+            // MaxVolume grows once, when the tank first wraps a soaker; picking the pair up again
+            // adds nothing.
+            if (Parent != wrapped)
+                Parent.MaxVolume += MaxVolumeIncrease;
 
         }
     }
