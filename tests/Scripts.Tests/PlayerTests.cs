@@ -164,6 +164,24 @@ namespace Scripts.Tests
         }
 
         [Fact]
+        public void ResettingThePlayerEventsDropsTheMultipleLureListenersToo()
+        {
+            var player = Play(1, countdown: 0f);
+            PointAt(player.transform.position + new Vector3(0, 0, 6));
+            GuestAt(3f, 0f); GuestAt(-3f, 0f);
+            var events = MonoSingleton<PlayerEventManager>.Instance;
+            int heard = 0;
+            PlayerEventManager.PlayerLuredMultipleGuestsEventHandler listener = (p, guests) => heard++;
+            events.PlayerLuredMultipleGuestsEvent += listener;
+            events.ResetSubscribedEventHandlers();
+            events.PlayerLuredMultipleGuestsEvent += listener;
+            Run(2.1f);
+            Press(KeyCode.W);
+            Run(0.6f);
+            Assert.Equal(1, heard);
+        }
+
+        [Fact]
         public void InThePoolTheWhistleIsRefusedAndFollowersGiveUp()
         {
             var player = Play(1, countdown: 0f);
@@ -272,6 +290,20 @@ namespace Scripts.Tests
             Assert.Equal(stop.z, player.transform.position.z, 1);
             Assert.Equal(1f, player.transform.forward.x, 2);
             Assert.Same(mouse.TowelSprite, Cursor.Current);
+        }
+
+        [Fact]
+        public void AwayFromTheOriginThePlayerIsGroundedAndWalksAsFastAt144FramesPerSecond()
+        {
+            var player = Play(1, countdown: 0f);
+            player.transform.position = new Vector3(10, 0, 10);
+            Run(0.1f);
+            Assert.True(player.PlayerState.IsGrounded);
+
+            PointAt(player.transform.position + new Vector3(6, 0, 0));
+            Input.SetMouseButton(0, true);
+            Engine.Run(0.5f, 1f / 144);
+            Assert.InRange(player.transform.position.x - 10f, 4.5f, 5.5f);
         }
 
         [Fact]
